@@ -109,7 +109,7 @@ namespace Bramenia
                                     if (trans_tmp.Start("Tmp") == TransactionStatus.Started)
                                     {
                                         String eFilePath = FamilyEvaluationCtrl.Instance.UploadFilePath;
-                                        Family efam = null;
+                                        Autodesk.Revit.DB.Family efam = null;
                                         MyFamilyLoadOptions tmpMyFamilyLoadOptions = new MyFamilyLoadOptions();
 
                                         // efam stays null if loading fails; the null check below

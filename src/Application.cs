@@ -8,6 +8,15 @@ namespace Bramenia
 {
     public class Application : IExternalApplication
     {
+        public Result OnStartup(UIControlledApplication application)
+        {
+            string strAssemblyPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            RibbonPanel panel = application.CreateRibbonPanel("云族库");
+            panel.AddItem(new PushButtonData("族浏览", "族浏览", strAssemblyPath, "Bramenia.Command"));
+            panel.AddItem(new PushButtonData("族价值测评", "族价值测评", strAssemblyPath, "Bramenia.Command2"));
+            return Result.Succeeded;
+        }
+
         public Result OnShutdown(UIControlledApplication application)
         {
             try

@@ -1,5 +1,5 @@
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Windows.Forms;
@@ -19,9 +19,9 @@ namespace Bramenia
                 return _instance;
             }
         }
-        ArrayList roots = new ArrayList();
+        List<Category> roots = new List<Category>();
 
-        public ArrayList RootCategory
+        public List<Category> RootCategory
         {
             get
             {

@@ -184,10 +184,10 @@ namespace Bramenia
                 FamilyBriefUI(pl.Controls,       // 父容器
                 ptMS,                            // 位置
                 szMS,                            // 大小
-                row: 3,                          // 行数
-                col: 4,                          // 列数
-                nTest: 0,                        // 仅用于测试哈希值
-                borderSize: 0);                  // 边界大小
+                nRows: 3,                         // 行数
+                nColumns: 4,                      // 列数
+                nESHZ: 0,                         // 水平边间距
+                nESVT: 0);                        // 垂直边间距
             // doubleClick in FamilyBrowsingUI switches on this exact Name to pick the data source,
             // so renaming it breaks the detail view switch.
             fbuiMiddleShow.Name = "中央显示区";
@@ -206,10 +206,10 @@ namespace Bramenia
                 FamilyBriefUI(pl.Controls,        // 父容器
                 ptRS,                             // 位置
                 szRS,                             // 大小
-                row: 4,                           // 行数
-                col: 1,                           // 列数
-                nTest: 15,                        // 仅用于测试哈希值
-                borderSize: 0);                   // 边界大小
+                nRows: 4,                         // 行数
+                nColumns: 1,                      // 列数
+                nESHZ: 15,                        // 水平边间距
+                nESVT: 0);                        // 垂直边间距
             // This Name is matched by doubleClick in FamilyBrowsingUI to read from
             // FamilyRecommendCtrl; keep the two strings identical.
             fbuiRecommendShow.Name = "最新推荐";
@@ -230,8 +230,8 @@ namespace Bramenia
                 PageControl(pl.Controls,          // 父容器
                 ptPCTopCenter,                    // 顶部中点位置
                 szPC.Height,                      // 高度
-                n_TestHash: 5,                    // 仅用于测试哈希值
-                nAutomaticEdgeSpace: 0);          // 自动计算长度的边界预留
+                nESHZ: 5,                         // 水平边间距
+                nESVT: 0);                        // 垂直边间距
             // Zero pages until the brief controller, bound just below, fills real data in.
             pcPageCtrl.MaxPage = 0;
             pcPageCtrl.Height = szPC.Height;

@@ -394,7 +394,7 @@ namespace Bramenia
                 // 保证都是切换到粗览界面
                 ShowMode = Mode.Rough;
                 // 当为根节点且无子节点时，应当刷新该节点
-                if (c.ID == " " && c.SubCategory.Count == 0)
+                if (c.ID == "" && c.SubCategory.Count == 0)
                 {
                     if (MessageBox.Show("当前数据为空，是否刷新数据？", "提示", MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
@@ -406,7 +406,7 @@ namespace Bramenia
                     return;
                 }
                 // 对于刷新后的重绘制根节点
-                if(c.ID == " " && e.Node.Nodes.Count == 0) 
+                if(c.ID == "" && e.Node.Nodes.Count == 0) 
                 {
                     InitializeContent();
                 }

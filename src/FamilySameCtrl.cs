@@ -18,7 +18,7 @@ namespace Bramenia
         int PageSize = 0;
         List<Family> FamilyList = new List<Family>();
 
-        FamilySameCtrl() { }
+        internal FamilySameCtrl() { }
         static volatile FamilySameCtrl _instance = new FamilySameCtrl();
         public static FamilySameCtrl Instance
         {

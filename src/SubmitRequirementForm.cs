@@ -20,7 +20,8 @@ namespace Bramenia
             Contact = 2,
             ContactTime = 4,
             Describe = 8,
-            
+            FVE = UserName | Contact | ContactTime | Describe,
+            QueryFamilyDetailCustomizeSameFamily = UserName | Contact | ContactTime | Describe,
         }
 
         public enum SubmitStyle

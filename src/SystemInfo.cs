@@ -167,8 +167,8 @@ namespace Bramenia
 
         public void LoadData()
         {
-            string Path = Assembly.GetExecutingAssembly().Location;
-            int Index = Path.LastIndexOf('\\');
+            string Path = Assembly.GetExecutingAssembly().Location.Replace("\\", "/");
+            int Index = Path.LastIndexOf('/');
             strWorkPath = Path.Remove(Index + 1);
             strWorkPath = strWorkPath.Replace("\\", "/");
             strIniPath = strWorkPath + "config.ini";
@@ -206,9 +206,9 @@ namespace Bramenia
                 strChannel = "Unknow Channel";
             }
 
-            String strImageResultPath = Assembly.GetExecutingAssembly().Location.Replace(@"2014\Bramenia.dll", "");
-            strImageResultPath = strImageResultPath.Replace(@"2015\Bramenia.dll", "");
-            strImageResultPath = strImageResultPath.Replace(@"2016\Bramenia.dll", "");
+            String strImageResultPath = Path.Replace("2014/Bramenia.dll", "");
+            strImageResultPath = strImageResultPath.Replace("2015/Bramenia.dll", "");
+            strImageResultPath = strImageResultPath.Replace("2016/Bramenia.dll", "");
             strImageResultPath = strImageResultPath.Replace("\\", "/");
             strImageResourcePath = strImageResultPath + "Image/";
             //获取展开分类
