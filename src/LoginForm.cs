@@ -214,7 +214,6 @@ namespace Bramenia
             this.llResetPassword.Location = new Point(this.Width - 20 - 80, 140);
             this.llResetPassword.Size = new Size(80, 20);
             this.llResetPassword.Text = "忘记密码";
-            this.llResetPassword.TextAlign = ContentAlignment.TopRight;
             this.llResetPassword.LinkClicked += new LinkLabelLinkClickedEventHandler(llResetPassword_LinkClicked);
 
             this.btnLogin = new MyButton(135, 40);
