@@ -45,9 +45,11 @@ namespace Bramenia
         {
             try
             {
+                // No family is left out: null, because FamilySameCtrl skips the slots whose bimId
+                // equals it, and empty slots have the bimId "".
                 Category c = CategoryCtrl.Instance.CurSelCategory;
-                recommend1.RefreshData(c.ID, c.OwnerID, "");
-                recommend2.RefreshData(c.ID, c.OwnerID, "");
+                recommend1.RefreshData(c.ID, c.OwnerID, null);
+                recommend2.RefreshData(c.ID, c.OwnerID, null);
             }
             catch (Exception)
             {

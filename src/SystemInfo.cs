@@ -94,7 +94,7 @@ namespace Bramenia
                     strImagePath += "\\";
                 }
                 strImagePath = strImagePath.Replace("\\", "/");
-                IniFile.WriteIniData("Settings", "ImagePath", value, strIniPath);
+                IniFile.WriteIniData("Settings", "ImagePath", strImagePath, strIniPath);
             }
         }
         public String DownloadPath
@@ -111,7 +111,7 @@ namespace Bramenia
                     strDownloadPath += "\\";
                 }
                 strDownloadPath = strDownloadPath.Replace("\\", "/");
-                IniFile.WriteIniData("Settings", "DownloadPath", value, strIniPath);
+                IniFile.WriteIniData("Settings", "DownloadPath", strDownloadPath, strIniPath);
             }
         }
         public String RestServerURL

@@ -81,9 +81,9 @@ namespace Bramenia.Tests
             return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
-        static void Raise(Control c, string method, EventArgs e)
+        public static void Raise(Control c, string method, EventArgs e)
         {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
+            c.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
         }
 
         /// <summary>A left click in the middle of the control, the pointer moved there first.</summary>
@@ -111,6 +111,87 @@ namespace Bramenia.Tests
             T form = null;
             WaitFor(() => (form = Ui(() => System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible))) != null);
             return form;
+        }
+
+        public static object Field(object o, string name, object value)
+        {
+            o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
+            return value;
+        }
+
+        /// <summary>A private member of the add-in's main window.</summary>
+        public T Main<T>(string name) { return (T)Field(MainForm.Instance, name); }
+
+        /// <summary>Opens the window as the 族浏览 push button does, in its browsing view.</summary>
+        public void Browse()
+        {
+            Press(0);
+        }
+
+        /// <summary>A click on a push button of the Revit stand-in; the window takes the asked view when it next paints.</summary>
+        public void Press(int button)
+        {
+            Ui(() => Host.Run(Host.PushButtons[button]));
+            WaitFor(() => Ui(() => MainForm.Instance.Visible && Main<MainForm.ENShowState>("ssState") == MainForm.ENShowState.NoneState));
+        }
+
+        /// <summary>The names that a grid shows, active units only.</summary>
+        internal string[] Shown(FamilyBriefUI grid)
+        {
+            return Ui(() => grid.UIUnit.Where(u => u.IsActive).Select(u => u.FamilyName).ToArray());
+        }
+
+        internal void WaitShown(FamilyBriefUI grid, params string[] names)
+        {
+            WaitFor(() => Shown(grid).SequenceEqual(names));
+        }
+
+        /// <summary>A click on a node of the category tree.</summary>
+        public void ClickNode(string text)
+        {
+            Ui(() =>
+            {
+                TreeView tree = (TreeView)Field(Main<FamilyBrowsingUI>("uiFamilyBrowsing"), "tvFamilyClassify");
+                TreeNode node = Nodes(tree.Nodes).First(n => n.Text == text);
+                Raise(tree, "OnNodeMouseClick", new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+            });
+        }
+
+        public static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
+        }
+
+        /// <summary>A click on the picture of a grid's unit, which opens that family.</summary>
+        internal void ClickUnit(FamilyBriefUI grid, int index)
+        {
+            Click(Ui(() => (Control)Field(grid.UIUnit[index], "pbPic")));
+        }
+
+        /// <summary>Waits until the detail view shows this family with its pictures and attributes.</summary>
+        public void WaitDetail(string title)
+        {
+            FamilyBrowsingDetailedUI detail = FamilyDetailCtrl.Instance.FBDUI;
+            WaitFor(() => Ui(() => detail.Name == title && detail.TagNameList.Count == 3 && File.Exists(detail.CoverImagePath)));
+        }
+
+        /// <summary>Logs in through the 登录 label and the log-in dialog.</summary>
+        public void LogIn()
+        {
+            if (UserCtrl.Instance.Token.Length > 0) return;
+            ClickLater(Main<Label>("lbLogInOrOut"));
+            LoginForm form = Window<LoginForm>();
+            Ui(() => ((TextBox)Field(form, "tbUserName")).Text = "demo");
+            Ui(() => ((TextBox)Field(form, "tbPassword")).Text = "demo123");
+            Click((Control)Field(form, "btnLogin"));
+            WaitFor(() => Ui(() => Main<Label>("lbLogInOrOut").Text) == "退出");
+        }
+
+        public void LogOut()
+        {
+            if (UserCtrl.Instance.Token.Length == 0) return;
+            Click(Main<Label>("lbLogInOrOut"));
+            WaitFor(() => Ui(() => Main<Label>("lbLogInOrOut").Text) == "登录");
         }
 
         /// <summary>Waits for a message box, answers it with the button and returns its text.</summary>
