@@ -10,7 +10,9 @@ namespace Bramenia
         
         public void RefreshFunction()
         {
-            mainThread.Invoke();
+            // Runs mainThread on the window's thread and waits for it; BeginInvoke gets there even
+            // while the window is still loading.
+            MainForm.Instance.EndInvoke(MainForm.Instance.BeginInvoke(mainThread));
         }
 
         public void ShowMessage(string sMsg)

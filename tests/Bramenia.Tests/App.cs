@@ -22,6 +22,7 @@ namespace Bramenia.Tests
         public readonly string Store = Path.Combine(Dir, "store");
         public Host Host;
         readonly Process server;
+        readonly System.Collections.Generic.List<Form> dialogs = new System.Collections.Generic.List<Form>();
 
         public App()
         {
@@ -108,9 +109,31 @@ namespace Bramenia.Tests
         /// <summary>The open window of this type, once it is shown.</summary>
         public T Window<T>() where T : Form
         {
-            T form = null;
-            WaitFor(() => (form = Ui(() => System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible))) != null);
+            return (T)Dialog(f => f is T);
+        }
+
+        public Form Dialog(Func<Form, bool> which)
+        {
+            Form form = null;
+            WaitFor(() => (form = Ui(() => System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && which(f)))) != null);
+            dialogs.Add(form);
             return form;
+        }
+
+        /// <summary>
+        /// Disposes the dialogs that have closed, as their opener should: under Mono the finalizer
+        /// of a message box would otherwise lay out its dead owner and end the process.
+        /// </summary>
+        void DisposeClosedDialogs()
+        {
+            Ui(() =>
+            {
+                foreach (Form f in dialogs.Where(f => !f.Visible).ToList())
+                {
+                    f.Dispose();
+                    dialogs.Remove(f);
+                }
+            });
         }
 
         public static object Field(object o, string name, object value)
@@ -131,6 +154,7 @@ namespace Bramenia.Tests
         /// <summary>A click on a push button of the Revit stand-in; the window takes the asked view when it next paints.</summary>
         public void Press(int button)
         {
+            DisposeClosedDialogs();
             Ui(() => Host.Run(Host.PushButtons[button]));
             WaitFor(() => Ui(() => MainForm.Instance.Visible && Main<MainForm.ENShowState>("ssState") == MainForm.ENShowState.NoneState));
         }
@@ -197,8 +221,7 @@ namespace Bramenia.Tests
         /// <summary>Waits for a message box, answers it with the button and returns its text.</summary>
         public string Answer(string button = "OK")
         {
-            Form box = null;
-            WaitFor(() => (box = Ui(() => System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible))) != null);
+            Form box = Dialog(f => f.GetType().Name == "MessageBoxForm");
             return Ui(() =>
             {
                 string text = (string)Field(box, "msgbox_text");

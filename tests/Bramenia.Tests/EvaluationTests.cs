@@ -24,8 +24,7 @@ namespace Bramenia.Tests
         void Upload(string path)
         {
             app.ClickLater(app.Ui(() => (Control)App.Field(View, "btnUploadFamily")));
-            Form dialog = null;
-            App.WaitFor(() => (dialog = app.Ui(() => System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && Buttons(f).Any(b => b.Text == "Open")))) != null);
+            Form dialog = app.Dialog(f => Buttons(f).Any(b => b.Text == "Open"));
             app.Ui(() => Controls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path);
             app.Ui(() => Buttons(dialog).First(b => b.Text == "Open").PerformClick());
         }
