@@ -119,7 +119,7 @@ namespace Bramenia
         /// Saves the base64 picture as strFolder + strName + ".jpeg", unless that file is already
         /// there and the brief list did not name it as changed. Returns the path either way.
         /// </summary>
-        private static string SavePicture(Family f, string strBase64, string strFolder, string strName)
+        internal static string SavePicture(Family f, string strBase64, string strFolder, string strName)
         {
             string strPath = strFolder + strName + ".jpeg";
             if (strBase64.Length > 0 && (!File.Exists(strPath) || f.NeedUpdataPicName.Contains(strName + "Id")))

@@ -18,7 +18,7 @@ namespace Bramenia
         int PageSize = 0;
         List<Family> FamilyList = new List<Family>();
 
-        internal FamilySameCtrl() { }
+        FamilySameCtrl() { }
         static volatile FamilySameCtrl _instance = new FamilySameCtrl();
         public static FamilySameCtrl Instance
         {
@@ -262,7 +262,7 @@ namespace Bramenia
         /// True only for a non-empty name that is not made up of dots alone and contains no invalid
         /// file-name characters; for example "a/b" and ".." are rejected.
         /// </summary>
-        private static bool IsPlainFolderName(string strName)
+        internal static bool IsPlainFolderName(string strName)
         {
             return !string.IsNullOrEmpty(strName)
                 && strName.Trim('.').Length > 0
