@@ -161,12 +161,13 @@ namespace RestServer
             {
                 ["facilitatorId"] = (string)f["bimFacilitatorId"], ["listImageId"] = "L" + id, ["coverImageId"] = "C" + id,
                 ["modelImageId"] = "M" + id, ["resourceUrlId"] = "R" + id,
-                ["album"] = new JArray(Album(f).Select((a, i) => new JObject { ["thumbImageId"] = "T" + i + id, ["middleImageId"] = a == "属性图" ? "" : "M" + i + id })),
+                ["album"] = new JArray(Album.Select((a, i) => new JObject { ["thumbImageId"] = "T" + i + id, ["middleImageId"] = a == "属性图" ? "" : "M" + i + id })),
             }.ToString(Formatting.None);
             return brief;
         }
 
-        static string[] Album(JToken f) { return new[] { "正视图", "侧视图", "属性图" }; }
+        /// <summary>The tags of every family's album; the 属性图 entry has no middle picture.</summary>
+        static readonly string[] Album = { "正视图", "侧视图", "属性图" };
 
         /// <summary>files: one digit per file: logo, list image, cover, model, resource, album.</summary>
         JObject Files(JObject q)
@@ -192,7 +193,7 @@ namespace RestServer
                 }
                 if (digits[5] == '1')
                 {
-                    item["album"] = new JArray(Album(f).Select((tag, i) => new JObject
+                    item["album"] = new JArray(Album.Select((tag, i) => new JObject
                     {
                         ["thumbImage"] = Picture(f, tag + " " + i, 150, 100),
                         ["middleImage"] = tag == "属性图" ? "" : Picture(f, tag, 600, 400),
