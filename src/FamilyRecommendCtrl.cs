@@ -59,6 +59,11 @@ namespace Bramenia
             {
                 Category c = CategoryCtrl.Instance.CurSelCategory;
                 FamilyRecommendCtrl fresh = mostFresh = new FamilyRecommendCtrl();
+                // One blank, inactive family a displayed unit, so a click before the answer opens nothing.
+                for (int i = 0; i < ui1.DisplayCount; i++)
+                {
+                    fresh.FamilyList.Add(new Family());
+                }
                 Thread threadRefresh = new Thread(() => RefreshThread(fresh, c.ID, c.OwnerID));
                 threadRefresh.Start();
             }
@@ -97,7 +102,7 @@ namespace Bramenia
                             strBIMIDs += (strBIMIDs.Length > 0 ? "," : "") + f.BIMID;
                         }
                     }
-                    fresh.FamilyList.Add(f);
+                    fresh.FamilyList[i] = f;
                 }
 
                 // A newer refresh has started meanwhile and fills the grids itself.

@@ -51,6 +51,19 @@ namespace Bramenia.Tests
             server.Kill();
         }
 
+        /// <summary>Runs while the REST stand-in is stopped, so that no answer arrives meanwhile.</summary>
+        public void WhileServerStopped(Action a)
+        {
+            Signal("STOP");
+            try { a(); }
+            finally { Signal("CONT"); }
+        }
+
+        void Signal(string name)
+        {
+            Process.Start(new ProcessStartInfo("kill", "-" + name + " " + server.Id) { UseShellExecute = false }).WaitForExit();
+        }
+
         static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);

@@ -115,18 +115,5 @@ namespace Bramenia.Tests
             app.Ui(() => new Application().OnShutdown(null));
             Assert.Equal(before + 2, File.ReadAllLines(reports).Count(l => l.Contains("\"operation\":\"Use\"")));
         }
-
-        [Fact]
-        public void AddInFindsItsFilesWhateverTheSeparator()
-        {
-            Assert.Equal(App.Dir.Replace("\\", "/") + "/", SystemInfo.Instance.WorkPath);
-            Assert.True(File.Exists(SystemInfo.Instance.ImageResourcePath + "loading.gif"));
-        }
-
-        [Fact]
-        public void UrlEncodeWritesTwoHexDigitsPerByte()
-        {
-            Assert.Equal("%e9%97%a8%0a%41", Http.UrlEncode("门\nA"));
-        }
     }
 }

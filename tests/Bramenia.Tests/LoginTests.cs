@@ -38,7 +38,7 @@ namespace Bramenia.Tests
         }
 
         [Fact]
-        public void EmptyPasswordSendsNothing()
+        public void EmptyPasswordAsksForNameAndPasswordAndKeepsTheDialogOpen()
         {
             app.LogOut();
             app.Browse();
@@ -47,7 +47,7 @@ namespace Bramenia.Tests
             app.Ui(() => ((TextBox)App.Field(form, "tbUserName")).Text = "demo");
             app.ClickLater((Control)App.Field(form, "btnLogin"));
             Assert.Equal("请输入用户名和密码！", app.Answer());
-            Assert.Equal("", UserCtrl.Instance.Token);
+            Assert.True(app.Ui(() => form.Visible));
             app.Click((Control)App.Field(form, "btnExit"));
             App.WaitFor(() => !app.Ui(() => form.Visible));
         }

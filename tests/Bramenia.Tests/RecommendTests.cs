@@ -19,5 +19,20 @@ namespace Bramenia.Tests
             app.WaitShown(FamilyRecommendCtrl.Instance.RecommendUI1, "办公桌");
             app.WaitShown(FamilyRecommendCtrl.Instance.RecommendUI2, "办公桌");
         }
+
+        [Fact]
+        public void ClickDuringARefreshOpensNothing()
+        {
+            app.Browse();
+            app.ClickNode("窗");
+            app.WaitShown(FamilyRecommendCtrl.Instance.RecommendUI1, "平开窗01");
+            app.WhileServerStopped(() =>
+            {
+                app.ClickNode("家具");
+                app.ClickUnit(FamilyRecommendCtrl.Instance.RecommendUI1, 0);
+                Assert.Equal(FamilyBrowsingUI.Mode.Rough, app.Ui(() => app.Main<FamilyBrowsingUI>("uiFamilyBrowsing").ShowMode));
+            });
+            app.WaitShown(FamilyRecommendCtrl.Instance.RecommendUI1, "办公桌");
+        }
     }
 }
