@@ -73,6 +73,7 @@ namespace Bramenia
             tTimer.Enabled = true;
             tTimer.Elapsed += new System.Timers.ElapsedEventHandler(timer_Elapsed);
             tTimer.AutoReset = true;
+            tTimer.SynchronizingObject = this;
             // The timer is configured and then stopped, so it only ticks after Start.
             tTimer.Stop();
 
@@ -124,8 +125,8 @@ namespace Bramenia
         /// </summary>
         private void timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            // The timer fires on a thread-pool thread. The static lock serialises ticks across all
-            // instances.
+            // Once the spinner has a handle, the timer raises this tick on the window's thread
+            // through SynchronizingObject. The static lock serialises ticks across all instances.
             lock (LockObject)
             {
                 if (this.mode == WaitingUI.Mode.Normal)

@@ -29,10 +29,6 @@ namespace RevitHost
 
         public Host(string addinPath)
         {
-            // Under Mono a synchronous HttpWebRequest finishes on a pool thread, while the add-in's
-            // picture timers can hold many pool threads waiting for the UI thread: keep enough
-            // threads ready that a web call made on the UI thread always gets one.
-            System.Threading.ThreadPool.SetMinThreads(200, 200);
             Text = "Revit (stand-in)";
             Size = new Size(480, 360);
             UIApp = new UIApplication(new Document("项目1", ""));
