@@ -26,6 +26,9 @@ namespace Bramenia.Tests
 
         public App()
         {
+            // Mono's file dialog falls back to the desktop folder when the one it last used is gone,
+            // and stops on a message box where that folder is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             int port = FreePort();
             File.WriteAllText(Path.Combine(Dir, "config.ini"), "[Settings]\nRestServer=http://127.0.0.1:" + port + "/1.0/restserver/\n");
             foreach (string folder in new[] { Store, Path.Combine(Dir, "Download") })
