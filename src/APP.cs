@@ -129,9 +129,9 @@ namespace Bramenia
                                                 if (!pm.ContainsKey(""))
                                                     pm.Add("", new List<string>());
                                                 pm[""].Add(es.Name);
-                                                // Parameters are read from the family, not the type,
-                                                // so each type gets the same values in this pass.
-                                                foreach (Parameter p in efam.GetOrderedParameters())
+                                                // Parameters are read from the type, so each type
+                                                // gets its own values.
+                                                foreach (Parameter p in es.GetOrderedParameters())
                                                 {
                                                     if (!pm.ContainsKey(p.Definition.Name))
                                                         pm.Add(p.Definition.Name, new List<string>());
@@ -223,7 +223,8 @@ namespace Bramenia
                                                                     var eleType = ele as ElementType;
                                                                     //save pic in local
                                                                     System.Drawing.Size size = new System.Drawing.Size(FamilyEvaluationCtrl.Instance.UI.PictureSize.Width / 2, FamilyEvaluationCtrl.Instance.UI.PictureSize.Width / 2);
-                                                                    eleType.GetPreviewImage(size).Save(SystemInfo.Instance.ImagePath + "tmp.jpeg", System.Drawing.Imaging.ImageFormat.Jpeg);
+                                                                    using (System.Drawing.Bitmap bmpPreview = eleType.GetPreviewImage(size))
+                                                                        bmpPreview.Save(SystemInfo.Instance.ImagePath + "tmp.jpeg", System.Drawing.Imaging.ImageFormat.Jpeg);
                                                                     // Stops after the first type that yields a preview,
                                                                     // so tmp.jpeg always shows one type only.
                                                                     break;
@@ -247,6 +248,8 @@ namespace Bramenia
                                         }
                                     }
                                 }
+                                // The throwaway project is closed unsaved once it has been read.
+                                doc.Close(false);
                                 // Rolls back the outer transaction on the active document, which
                                 // changed nothing here.
                                 trans.RollBack();

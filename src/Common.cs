@@ -13,13 +13,13 @@ namespace Bramenia
             {
                 System.IO.FileInfo fi = new System.IO.FileInfo(strFilePath);
                 Int64 nLength = fi.Length;
-                FileStream fs = new FileStream(strFilePath, FileMode.Open);
+                FileStream fs = new FileStream(strFilePath, FileMode.Open, FileAccess.Read);
                 Byte[] fileByte = new Byte[nLength];
                 fs.Read(fileByte, 0, (Int32)nLength);
                 MemoryStream ms = new MemoryStream();
                 ms.Write(fileByte, 0, fileByte.Length);
+                // ms stays open: the image reads from it for as long as it lives.
                 Image img = System.Drawing.Image.FromStream(ms);
-                ms.Dispose();
                 fs.Close();
                 return img;
             }

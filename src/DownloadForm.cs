@@ -62,8 +62,8 @@ namespace Bramenia {
             Point point = btn.PointToClient(Control.MousePosition);
 
             // MouseUp fires even when the button is released elsewhere. It only acts when the
-            // release point is not past the button's right or bottom edge.
-            if(point.X <= btn.Size.Width && point.Y <= btn.Size.Height) {
+            // release point is on the button.
+            if(point.X >= 0 && point.Y >= 0 && point.X <= btn.Size.Width && point.Y <= btn.Size.Height) {
                 if(btn.MyMode == MyButton.Mode.Disable) {
                     return;
                 }
@@ -162,18 +162,17 @@ namespace Bramenia {
                                         SaveFileDialog savefile = new SaveFileDialog();
                                         savefile.CreatePrompt = true;//指示如果用户指定不存在的文件，对话框是否提示用户允许创建该文件。 
                                         savefile.OverwritePrompt = true;//如果文件已经存在，该项目为true的情况下用户保存文件会出现警告提示，替换现有的文件。
-                                        savefile.Filter = "所有受支持的文件|*.rvt,*.rfa,*.adsk,*.rte,*.rft|项目文件|*.rvt|族文件|*.rfa|Autodesk 交换文件|*.adsk|样板文件|*.rte|族样板文件|*.rft|所有文件|*.*";
+                                        savefile.Filter = "所有受支持的文件|*.rvt;*.rfa;*.adsk;*.rte;*.rft|项目文件|*.rvt|族文件|*.rfa|Autodesk 交换文件|*.adsk|样板文件|*.rte|族样板文件|*.rft|所有文件|*.*";
                                         savefile.FilterIndex = 2;
                                         savefile.RestoreDirectory = true;//确定在对话框关闭之前是否还原当前目录,这里指向最初选择的路径。
                                         if (savefile.ShowDialog() == DialogResult.OK) {
                                             try {
-                                                if (File.Exists(savefile.FileName)) {
-                                                    // An existing file is deleted first because the
-                                                    // overwrite was already confirmed in the dialog and
-                                                    // SaveAs is given no overwrite option.
-                                                    File.Delete(savefile.FileName);
-                                                }
-                                                RevitCtrl.Instance.CommandData.Application.ActiveUIDocument.Document.SaveAs(savefile.FileName);
+                                                // The overwrite was already confirmed in the dialog, so
+                                                // SaveAs may replace an existing file; the old one stays
+                                                // when saving fails.
+                                                Autodesk.Revit.DB.SaveAsOptions options = new Autodesk.Revit.DB.SaveAsOptions();
+                                                options.OverwriteExistingFile = true;
+                                                RevitCtrl.Instance.CommandData.Application.ActiveUIDocument.Document.SaveAs(savefile.FileName, options);
                                             } catch (Exception exp) {
                                                 MessageBox.Show(exp.Message, "错误");
                                             }
@@ -201,7 +200,12 @@ namespace Bramenia {
                         MessageBox.Show("下载失败，请重新下载！", "提示");
                     }
                 }
-            } catch (Exception ex) {}
+            } catch (Exception ex) {
+                // A dialog closed meanwhile needs no word.
+                if (!bIsCancel) {
+                    MessageBox.Show(ex.Message, "错误");
+                }
+            }
         }
 
         private void button_MouseDown(object sender, EventArgs e) {
@@ -231,6 +235,8 @@ namespace Bramenia {
             pevent.Graphics.DrawRectangle(erlinepen, rect);
             rect = new Rectangle(tbDownPath.Location.X - 2, tbDownPath.Location.Y - 5, tbDownPath.Size.Width + 4, tbDownPath.Size.Height + 10);
             pevent.Graphics.DrawRectangle(erlinepen, rect);
+            pen.Dispose();
+            erlinepen.Dispose();
         }
         #endregion
 

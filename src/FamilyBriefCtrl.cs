@@ -207,6 +207,7 @@ namespace Bramenia
                 mostFresh.fbUI = fbUI;
                 mostFresh.pc = pc;
                 ss = ssStyle;
+                bIsAvailable = false;
 
                 mostFresh.strOwnID = sOwnID;
                 if (ssStyle == StoreStyle.ByCategory)
@@ -419,11 +420,16 @@ namespace Bramenia
                     }
                     #endregion
 
-                    fbUI.UIUnit[i].FamilyName = listFamily[i].Title;
-                    fbUI.UIUnit[i].EyeValue = listFamily[i].Clicks;
-                    fbUI.UIUnit[i].IsActive = listFamily[i].IsActive;
-                    fbUI.UIUnit[i].PicturePath = listFamily[i].PathListImage;
-                    fbUI.UIUnit[i].FirmLogo = listFamily[i].PathFacilitatorLogo;
+                    // Only the newest refresh fills the shared units; an older answer that arrives
+                    // later leaves them alone.
+                    if (this == _instance.mostFresh)
+                    {
+                        fbUI.UIUnit[i].FamilyName = listFamily[i].Title;
+                        fbUI.UIUnit[i].EyeValue = listFamily[i].Clicks;
+                        fbUI.UIUnit[i].IsActive = listFamily[i].IsActive;
+                        fbUI.UIUnit[i].PicturePath = listFamily[i].PathListImage;
+                        fbUI.UIUnit[i].FirmLogo = listFamily[i].PathFacilitatorLogo;
+                    }
 
                     string strNeedUpdataFacilitatorLogo = listFamily[i].NeedUpdataPicName.Find(o => o=="facilitatorId");
                     string strNeedUpdataListImage = listFamily[i].NeedUpdataPicName.Find(o => o == "listImageId");
@@ -488,9 +494,13 @@ namespace Bramenia
                 refreshthead1.Start();
 
                 // The pager values must be set before its refresh thread starts, because RefreshUI
-                // reads them.
-                pc.MaxPage = nMaxPageCnt;
-                pc.CurShowPage = nPageNum;
+                // reads them; like the units, only by the newest refresh.
+                if (this == _instance.mostFresh)
+                {
+                    pc.MaxPage = nMaxPageCnt;
+                    pc.CurShowPage = nPageNum;
+                    _instance.bIsAvailable = true;
+                }
                 Thread refreshthead2 = new Thread((new DelegateRefresh() { mainThread = new DelegateRefresh.refreshDelegate(pc.RefreshUI) }).RefreshFunction);
                 refreshthead2.Start();
 
@@ -535,10 +545,9 @@ namespace Bramenia
                                 byte[] btmp = Convert.FromBase64String(str4);
                                 MemoryStream ms = new MemoryStream();
                                 ms.Write(btmp, 0, btmp.Length);
-                                Image im = Bitmap.FromStream(ms);
-                                im.Save(str3 + "\\" + "facilitatorLogo.jpeg");
-                                im.Dispose();
-                                ms.Dispose();
+                                using (ms)
+                                using (Image im = Bitmap.FromStream(ms))
+                                    im.Save(str3 + "\\" + "facilitatorLogo.jpeg");
                             }
                             catch (Exception)
                             {
@@ -552,10 +561,9 @@ namespace Bramenia
                                 byte[] btmp = Convert.FromBase64String(str4);
                                 MemoryStream ms = new MemoryStream();
                                 ms.Write(btmp, 0, btmp.Length);
-                                Image im = Bitmap.FromStream(ms);
-                                im.Save(str3 + "\\" + "listImage.jpeg");
-                                im.Dispose();
-                                ms.Dispose();
+                                using (ms)
+                                using (Image im = Bitmap.FromStream(ms))
+                                    im.Save(str3 + "\\" + "listImage.jpeg");
                             }
                             catch (Exception)
                             {

@@ -340,7 +340,10 @@ namespace Bramenia
                     gp.AddArc(rect, 0, 360);//添加圆的路径
                     e.Graphics.SetClip(gp);//设定裁剪区域
                     e.Graphics.DrawImage(image, rect, imageframe, GraphicsUnit.Pixel);
-                    e.Graphics.DrawArc(new Pen(Color.FromArgb(233, 233, 233), 5), rect, 0, 360);
+                    using (Pen pen = new Pen(Color.FromArgb(233, 233, 233), 5))
+                        e.Graphics.DrawArc(pen, rect, 0, 360);
+                    image.Dispose();
+                    gp.Dispose();
                 }
                 catch (Exception exp)
                 {
@@ -374,6 +377,8 @@ namespace Bramenia
                 // edge.
                 e.Graphics.DrawLine(penGray, new Point(lbFamilyName.Location.X + 3, lbFamilyName.Location.Y - 1)
                                            , new Point(lbFamilyName.Location.X + pbPic.Size.Width - 3, lbFamilyName.Location.Y - 1));
+                penGray.Dispose();
+                penLineGray.Dispose();
             }
         }
         #endregion
@@ -427,6 +432,7 @@ namespace Bramenia
             {
                 // A null image is treated like a load failure, so the spinner takes over and
                 // watches the same path.
+                if (pbPic.Image != null) pbPic.Image.Dispose();
                 pbPic.Image = Common.GetImageFromFile(strPicPath);
                 if (pbPic.Image == null)
                 {
@@ -456,6 +462,7 @@ namespace Bramenia
             {
                 try
                 {
+                    if (pbPic.Image != null) pbPic.Image.Dispose();
                     pbPic.Image = Common.GetImageFromFile(strPicPath);
                     if (pbPic.Image == null)
                     {

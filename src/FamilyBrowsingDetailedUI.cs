@@ -26,6 +26,8 @@ namespace Bramenia
         Label lbSameFamilyLibTitle;//同类族库
         FamilyBriefUI fbuiSameFamilyLib;
         TextBox tbSelect;
+        // One font for every cell of the description grid.
+        static readonly Font fontBrief = new Font("微软雅黑", 10f, FontStyle.Regular);
         #endregion
 
         #region Geometry Variable
@@ -259,14 +261,14 @@ namespace Bramenia
             // are.
             lvComponentBrief.PointToClient(new Point(e.X, e.Y));
             // Row heights come from the 1x20 ImageList, so two rows fit in the 42-pixel list
-            // height. Items[index] throws if that row does not exist, for example with four or
-            // fewer entries and a click in the lower half.
+            // height. A row or cell that does not exist, for example with four or fewer entries
+            // and a click in the lower half, gives no subitem.
             int index = e.Y <= lvComponentBrief.Size.Height / 2 ? 0 : 1;
             // Subitem 0 is the hidden column 0, so counting starts at 1. The loop walks the pair
             // widths and increments once per column crossed.
             int itemIndex = 1;
-            int width0 = lvComponentBrief.Columns[2].Width;
-            int width1 = lvComponentBrief.Columns[3].Width;
+            int width0 = lvComponentBrief.Columns[1].Width;
+            int width1 = lvComponentBrief.Columns[2].Width;
             int X = e.X;
             for (int i = 0; i < 4; i++)
             {
@@ -281,7 +283,8 @@ namespace Bramenia
             // cells open the text box.
             if (itemIndex % 2 == 0)
             {
-                ListViewItem.ListViewSubItem subItem = lvComponentBrief.Items[index].SubItems[itemIndex];
+                ListViewItem.ListViewSubItem subItem = index < lvComponentBrief.Items.Count && itemIndex < lvComponentBrief.Items[index].SubItems.Count
+                    ? lvComponentBrief.Items[index].SubItems[itemIndex] : null;
                 if (null != subItem)
                 {
                     Rectangle rc = subItem.Bounds;
@@ -435,14 +438,14 @@ namespace Bramenia
                     // white for notes.
                     lvi.UseItemStyleForSubItems = false;
                 }
-                lvi.SubItems.Add(qs.Title, Color.FromArgb(51, 51, 51), Color.FromArgb(235, 235, 235), new Font("微软雅黑", 10f, FontStyle.Regular));
-                lvi.SubItems.Add(qs.Note, Color.FromArgb(102, 102, 102), Color.White, new Font("微软雅黑", 10f, FontStyle.Regular));
+                lvi.SubItems.Add(qs.Title, Color.FromArgb(51, 51, 51), Color.FromArgb(235, 235, 235), fontBrief);
+                lvi.SubItems.Add(qs.Note, Color.FromArgb(102, 102, 102), Color.White, fontBrief);
                 index++;
             }
             // The width left after the fixed columns and an 18-pixel margin is split evenly among
             // the four note columns. For example, an 800-wide list gives (800-400-18)/4 = 95 each,
             // once the title columns are all 100.
-            int width = (lvComponentBrief.Size.Width - lvComponentBrief.Columns[1].Width - lvComponentBrief.Columns[3].Width - lvComponentBrief.Columns[4].Width - lvComponentBrief.Columns[5].Width - 18) / 4;
+            int width = (lvComponentBrief.Size.Width - lvComponentBrief.Columns[1].Width - lvComponentBrief.Columns[3].Width - lvComponentBrief.Columns[5].Width - lvComponentBrief.Columns[7].Width - 18) / 4;
             lvComponentBrief.Columns[2].Width = width;
             lvComponentBrief.Columns[4].Width = width;
             lvComponentBrief.Columns[6].Width = width;
@@ -501,9 +504,9 @@ namespace Bramenia
             }
             fsldButton.MyMode = MyButton.Mode.HighLight;
 
-            // A release past the right or bottom edge of the button cancels the action.
+            // A release outside the button cancels the action.
             Point ptCursor = fsldButton.PointToClient(Cursor.Position);
-            if (ptCursor.X > fsldButton.Size.Width || ptCursor.Y > fsldButton.Size.Height)
+            if (ptCursor.X < 0 || ptCursor.Y < 0 || ptCursor.X > fsldButton.Size.Width || ptCursor.Y > fsldButton.Size.Height)
             {
                 return;
             }
@@ -566,6 +569,8 @@ namespace Bramenia
             e.Graphics.FillRectangle(brush, rectFamilyDetail);
             e.Graphics.FillRectangle(brush, rectDetail);
             e.Graphics.DrawLine(pen, ptSL, new Point(ptSL.X + szSL.Width, ptSL.Y));
+            pen.Dispose();
+            brush.Dispose();
         }
 
         /// <summary>

@@ -288,6 +288,7 @@ namespace Bramenia
                 Rectangle rect = new Rectangle(x1, y1, szRS.Width, 10);
                 SolidBrush brush = new SolidBrush(Color.FromArgb(255, 255, 255));
                 e.Graphics.FillRectangle(brush, rect);            
+                brush.Dispose();
             }
             catch (Exception)
             {
@@ -373,6 +374,7 @@ namespace Bramenia
             fbuiRecommendShow.RefreshAll();
             // ResetData is set before RefreshUI so the page control redoes its own layout for the
             // new position.
+            pcPageCtrl.TopCenterPosition = ptPCTopCenter;
             pcPageCtrl.ResetData = true;
             pcPageCtrl.RefreshUI();
             lbRecommendShow.Location = ptRSName;

@@ -296,12 +296,15 @@ namespace Bramenia
             {
                 SolidBrush brush_Page = new SolidBrush(Color.FromArgb(255, 255, 255));
                 e.Graphics.FillRectangle(brush_Page, rect_Page);
+                brush_Page.Dispose();
             }
             else
             {
                 SolidBrush brush_Page = new SolidBrush(Color.FromArgb(245, 245, 245));
                 e.Graphics.FillRectangle(brush_Page, rect_Page);
+                brush_Page.Dispose();
             }           
+            brush_Tree.Dispose();
         }
 
         /// <summary>
@@ -330,6 +333,9 @@ namespace Bramenia
                 rectF.Offset(-1f, 0);
                 e.Graphics.FillRectangle(brush_Border, rectF);
                 e.Graphics.DrawString(e.Node.Text, tempF, Brushes.White, new Point(e.Node.Bounds.Left+1, e.Node.Bounds.Top));
+                tempF.Dispose();
+                brush_Treebackground.Dispose();
+                brush_Border.Dispose();
             }
             else
             {
@@ -347,13 +353,13 @@ namespace Bramenia
         {
             if (e.Node.Tag is Category) //节点为族库分类，而不是实际的族名称
             {
-                // ExpandCategory is a single string with names joined end to end, so Contains also
-                // matches a name that is only part of another recorded name.
-                if (e.Node.Nodes.Count > 0 && e.Node.IsExpanded && !SystemInfo.Instance.ExpandCategory.Contains(e.Node.Text)) 
+                // ExpandCategory is a single string with names joined end to end, each in brackets,
+                // so a name never matches part of another recorded name.
+                if (e.Node.Nodes.Count > 0 && e.Node.IsExpanded && !SystemInfo.Instance.ExpandCategory.Contains("[" + e.Node.Text + "]")) 
                 {  //如果当前节点下有数据节点（防止在新建文件、刷新该控件的时候容易出错）
                     //并且当前节点是展开的，并且当前节点的文字没有被记录（防止刷新了一次后，又刷新，造成多次记录）
                     //上述条件均满足，才记录当前节点名（与上层节点名）
-                    SystemInfo.Instance.ExpandCategory += e.Node.Text;
+                    SystemInfo.Instance.ExpandCategory += "[" + e.Node.Text + "]";
                 }
             }
         }
@@ -367,12 +373,12 @@ namespace Bramenia
         {
             if (e.Node.Tag is Category) //节点为族库分类，而不是实际的族名称
             {
-                if (e.Node.Nodes.Count > 0 && !e.Node.IsExpanded && SystemInfo.Instance.ExpandCategory.Contains(e.Node.Text))
+                if (e.Node.Nodes.Count > 0 && !e.Node.IsExpanded && SystemInfo.Instance.ExpandCategory.Contains("[" + e.Node.Text + "]"))
                 {  //如果当前节点下有数据节点（防止在新建文件、刷新该控件的时候容易出错）
                     //并且当前节点是非展开的，并且当前节点的文字有被记录（防止刷新了一次后，又刷新，造成多次无谓折叠）
                     //上述条件均满足，说明清除当前节点名（与下层节点名）
-                    int nPos = SystemInfo.Instance.ExpandCategory.IndexOf(e.Node.Text);
-                    SystemInfo.Instance.ExpandCategory = SystemInfo.Instance.ExpandCategory.Remove(nPos, e.Node.Text.Length);
+                    int nPos = SystemInfo.Instance.ExpandCategory.IndexOf("[" + e.Node.Text + "]");
+                    SystemInfo.Instance.ExpandCategory = SystemInfo.Instance.ExpandCategory.Remove(nPos, e.Node.Text.Length + 2);
                 }
             }
         }
@@ -515,7 +521,7 @@ namespace Bramenia
                         tnS.Nodes.Add(tnL);
                     }
                     // 按记录的展开状态恢复中间子节点
-                    if (SystemInfo.Instance.ExpandCategory.Contains(_v.Name))
+                    if (SystemInfo.Instance.ExpandCategory.Contains("[" + _v.Name + "]"))
                         tnS.Expand();
                     else
                         tnS.Collapse();

@@ -58,9 +58,12 @@ namespace Bramenia
         {
             try
             {
+                // Until this upload is accepted, no file counts as uploaded.
+                bIsFileUploaded = false;
+                strUniqueId = "";
                 System.IO.FileInfo fFile = new System.IO.FileInfo(UploadFilePath);
                 long nFileLen = fFile.Length;
-                System.IO.FileStream fStream = new System.IO.FileStream(UploadFilePath, System.IO.FileMode.Open);
+                System.IO.FileStream fStream = new System.IO.FileStream(UploadFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 byte[] bFileBytes = new byte[nFileLen];
                 // A single Read call is trusted to fill the buffer, and the cast to int limits the
                 // file to under 2 GB.
@@ -74,8 +77,7 @@ namespace Bramenia
                 if (joAll["result"].ToString() == "0000")
                 {
                     // The returned message becomes the file id that both evaluation calls send as
-                    // bimFileId; the flag is never reset here, so a later failed upload leaves
-                    // both the flag and the old id in place.
+                    // bimFileId.
                     bIsFileUploaded = true;
                     strUniqueId = joAll["message"].ToString();
                 }

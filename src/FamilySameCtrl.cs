@@ -53,7 +53,7 @@ namespace Bramenia
         public void RefreshData(string strCategoryID, string strOwnID, string strBIMID)
         {
             // Replacing mostFresh means Familys returns the newest request's list, even while an
-            // older thread is still writing into the list it replaced.
+            // older thread is still writing into the list it replaced, which it no longer shows.
             this.mostFresh = new FamilySameCtrl();
             this.mostFresh.UI = this.UI;
             this.mostFresh.CategoryID = strCategoryID;
@@ -112,10 +112,11 @@ namespace Bramenia
                 {
                     JObject joItemList = (i < jaPageList.Count ? jaPageList[i] as JObject : null);
                     this.FamilyList[i].BIMID = (joItemList != null ? joItemList["bimId"].ToString() : "");
-                    // The family being compared is skipped, but only its BIMID is overwritten; its
-                    // other fields and its UI unit keep whatever they held before.
+                    // The family being compared is skipped: it leaves the list, and the next one
+                    // takes its slot.
                     if (this.FamilyList[i].BIMID != null && this.FamilyList[i].BIMID == this.strBIMID)
                     {
+                        jaPageList.RemoveAt(i--);
                         continue;
                     }
                     this.FamilyList[i].Title = (joItemList != null ? joItemList["title"].ToString() : "");
@@ -137,11 +138,16 @@ namespace Bramenia
                     this.FamilyList[i].PathListImage = joItemList != null ? SystemInfo.Instance.ImagePath + this.FamilyList[i].BIMID + "\\listImage.jpeg" : "";
                     this.FamilyList[i].IsActive = (joItemList != null ? true : false);
 
-                    this.UI.UIUnit[i].FamilyName = this.FamilyList[i].Title;
-                    this.UI.UIUnit[i].EyeValue = this.FamilyList[i].Clicks;
-                    this.UI.UIUnit[i].IsActive = this.FamilyList[i].IsActive;
-                    this.UI.UIUnit[i].PicturePath = this.FamilyList[i].PathListImage;
-                    this.UI.UIUnit[i].FirmLogo = this.FamilyList[i].PathFacilitatorLogo;
+                    // Only the newest refresh fills the shared units; an older answer that arrives
+                    // later leaves them alone.
+                    if (this == _instance.mostFresh)
+                    {
+                        this.UI.UIUnit[i].FamilyName = this.FamilyList[i].Title;
+                        this.UI.UIUnit[i].EyeValue = this.FamilyList[i].Clicks;
+                        this.UI.UIUnit[i].IsActive = this.FamilyList[i].IsActive;
+                        this.UI.UIUnit[i].PicturePath = this.FamilyList[i].PathListImage;
+                        this.UI.UIUnit[i].FirmLogo = this.FamilyList[i].PathFacilitatorLogo;
+                    }
                     if (this.FamilyList[i].IsActive)
                     {
                         // An id is requested only when one of its two cached images is missing;

@@ -360,6 +360,7 @@ namespace Bramenia
                     new Point(pbPicShow.Width - 50, pbPicShow.Height - 10)
                     };
                 e.Graphics.DrawLines(penBlack, arrPoint4);
+                penBlack.Dispose();
             }
             catch (Exception)
             {
@@ -456,7 +457,8 @@ namespace Bramenia
                 pbPicShow.Size = szPS;
 
                 // The preview is reloaded from tmp.jpeg on every refresh. When that file gives no
-                // image, the default tip picture is put back.
+                // image, the default tip picture is put back. The image shown before is released.
+                if (pbPicShow.Image != null) pbPicShow.Image.Dispose();
                 pbPicShow.Image = Common.GetImageFromFile(SystemInfo.Instance.ImagePath + "tmp.jpeg");
 
                 if (pbPicShow.Image == null)
@@ -560,6 +562,8 @@ namespace Bramenia
             {
 
             }
+            solidBrushWhite.Dispose();
+            penBlack.Dispose();
         }
         #endregion
 
@@ -602,7 +606,7 @@ namespace Bramenia
             MyButton bt = (MyButton)sender;
             Point ptM = bt.PointToClient(Cursor.Position);
 
-            if (ptM.X > bt.Size.Width && ptM.Y > bt.Size.Height)
+            if (ptM.X < 0 || ptM.Y < 0 || ptM.X > bt.Size.Width || ptM.Y > bt.Size.Height)
             {
                 return;
             }
@@ -914,11 +918,12 @@ namespace Bramenia
                 // 文字大小
                 SizeF cSize = TextRenderer.MeasureText(strText, font);
 
-                pevent.Graphics.DrawString(strText,
-                    font,
-                    new SolidBrush(color),
-                    (this.Width - cSize.Width) / 2,
-                    (this.Height - cSize.Height) / 2);
+                using (SolidBrush brush = new SolidBrush(color))
+                    pevent.Graphics.DrawString(strText,
+                        font,
+                        brush,
+                        (this.Width - cSize.Width) / 2,
+                        (this.Height - cSize.Height) / 2);
             }
         }
         #endregion

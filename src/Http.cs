@@ -16,8 +16,9 @@ namespace Bramenia
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Url);
             request.Method = "POST";
             request.Headers.Add("reqCode", "revit");
-            request.Headers.Add("reqPwd", EncryptUtils.MD5Encrypt("REQ_PASSWORD_PLACEHOLDER"+System.DateTime.Now.ToString("yyyyMMddHHmmss"), Encoding.Default));
-            request.Headers.Add("reqTime", System.DateTime.Now.ToString("yyyyMMddHHmmss"));
+            string strTime = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+            request.Headers.Add("reqPwd", EncryptUtils.MD5Encrypt("REQ_PASSWORD_PLACEHOLDER"+strTime, Encoding.Default));
+            request.Headers.Add("reqTime", strTime);
             request.Headers.Add("serviceCode", serviceCode);
             request.ContentType = "application/json; charset=gb2312";
             StreamWriter sw = new StreamWriter(request.GetRequestStream(), encoding);
@@ -36,8 +37,9 @@ namespace Bramenia
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Url + (postDataStr == "" ? "" : "?") + postDataStr);
             request.Method = "GET";
             request.Headers.Add("reqCode", "revit");
-            request.Headers.Add("reqPwd", EncryptUtils.MD5Encrypt("REQ_PASSWORD_PLACEHOLDER" + System.DateTime.Now.ToString("yyyyMMddHHmmss"), Encoding.Default));
-            request.Headers.Add("reqTime", System.DateTime.Now.ToString("yyyyMMddHHmmss"));
+            string strTime = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+            request.Headers.Add("reqPwd", EncryptUtils.MD5Encrypt("REQ_PASSWORD_PLACEHOLDER" + strTime, Encoding.Default));
+            request.Headers.Add("reqTime", strTime);
             request.Headers.Add("serviceCode", serviceCode);
             var result = ((HttpWebResponse)request.GetResponse()).GetResponseStream();
             StreamReader sr = new StreamReader(result, Encoding.GetEncoding("utf-8"));

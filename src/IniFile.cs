@@ -8,9 +8,9 @@ namespace Bramenia
     class IniFile
     {
         [DllImport("kernel32")]
-        private static extern long WritePrivateProfileString(String section, String key, String val, String filePath);
+        private static extern int WritePrivateProfileString(String section, String key, String val, String filePath);
         [DllImport("kernel32")]
-        private static extern long GetPrivateProfileString(String section, String key, String def, StringBuilder retVal, Int32 size, String filePath);
+        private static extern int GetPrivateProfileString(String section, String key, String def, StringBuilder retVal, Int32 size, String filePath);
         /// <summary>
         /// 读ini文件
         /// </summary>
@@ -39,7 +39,7 @@ namespace Bramenia
         {
             if (File.Exists(iniFilePath))
             {
-                long OpStation = WritePrivateProfileString(Section, Key, Value, iniFilePath);
+                int OpStation = WritePrivateProfileString(Section, Key, Value, iniFilePath);
                 if (OpStation == 0)
                 {
                     return false;

@@ -29,6 +29,7 @@ namespace Bramenia
         private MyButton btnMin;
         private MyButton btnSet;
         private MyButton btnExit;
+        private static readonly Font fontLabelHover = new Font("Arial", 8, FontStyle.Bold);//悬停时标签的字体
 
         private Point ptForm;//设置窗体时，存储的坐标
 
@@ -349,10 +350,9 @@ namespace Bramenia
         {
             if (e.KeyCode == Keys.Return && tbSearch.Text.Length > 0)
             {
-                uiFamilyBrowsing.ShowMode = FamilyBrowsingUI.Mode.Rough;
-                uiFamilyBrowsing.RefreshAll();
-                // Enter with non-empty text loads page 1 of the search results. The browsing UI is
-                // switched to Rough before the data arrives.
+                InitBrowsingState();
+                // Enter with non-empty text loads page 1 of the search results. The browsing view
+                // is shown in Rough mode before the data arrives.
                 FamilyBriefCtrl.Instance.RefreshData(tbSearch.Text, "", 1, FamilyBriefCtrl.StoreStyle.BySearch);
             }
         }
@@ -454,6 +454,8 @@ namespace Bramenia
             // (801,50), 280x30.
             rt = new Rectangle(new Point(tbSearch.Location.X - 3, btnSearch.Location.Y - 1), new Size(btnSearch.Size.Width + tbSearch.Size.Width + 2, btnSearch.Size.Height + 2));
             e.Graphics.DrawRectangle(pen, rt);
+            sb.Dispose();
+            pen.Dispose();
         }
         #endregion
 
@@ -549,7 +551,7 @@ namespace Bramenia
 
             uiFamilyValueEvaluation.Location = ptUIFB;
             uiFamilyValueEvaluation.Size = szUIFB;
-            uiFamilyBrowsing.RefreshAll();
+            uiFamilyValueEvaluation.RefreshAll();
 
             btnExit.Location = ptE;
             btnExit.Size = szE;
@@ -616,7 +618,7 @@ namespace Bramenia
             if (pLabel.Equals(lbLogInOrOut) || pLabel.Text == "注册")
             {
                 pLabel.Cursor = Cursors.Hand;
-                pLabel.Font = new Font("Arial", 8, FontStyle.Bold);
+                pLabel.Font = fontLabelHover;
                 pLabel.ForeColor = Color.FromArgb(255, 255, 255);
             }
             else
@@ -664,7 +666,7 @@ namespace Bramenia
             if (pButton.MyMode != MyButton.Mode.Disable)
             {
                 Point pt = pButton.PointToClient(MousePosition);
-                if (pt.X > pButton.Size.Width && pt.Y > pButton.Size.Height) return;
+                if (pt.X < 0 || pt.Y < 0 || pt.X > pButton.Size.Width || pt.Y > pButton.Size.Height) return;
 
                 // MyText is the command key here, so each case string must match the MyText set in
                 // MainForm_Load; IsTextShow false keeps it off screen.

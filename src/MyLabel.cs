@@ -66,7 +66,8 @@ namespace Bramenia
                 // spaces and tabs are kept.
                 RegexOptions options = RegexOptions.None;
                 Regex regex = new Regex("[ ]{2,}", options);
-                strMyText = regex.Replace(strMyText, " ");
+                if (strMyText != null)
+                    strMyText = regex.Replace(strMyText, " ");
                 this.Invalidate();
             }
         }
@@ -115,7 +116,7 @@ namespace Bramenia
         /// </summary>
         public void RefreshAll()
         {
-            // Empty or null text leaves strShow as it was, so the previous text is still painted.
+            // Empty or null text clears strShow, so nothing is painted.
             if (strMyText != null && strMyText.Length > 0)
             {
                 Graphics g = this.CreateGraphics();
@@ -244,12 +245,18 @@ namespace Bramenia
                 }
                 g.Dispose();
             }
+            else
+                strShow = "";
             this.Invalidate();
         }
         protected override void OnPaint(PaintEventArgs pevent)
         {
             base.OnPaint(pevent);
             bool bEnd = false;
+            // The suffix as set; a zero price shows 免费 in its place for this paint only.
+            string strLastKept = strLast;
+            SolidBrush brushFore = new SolidBrush(this.ForeColor);
+            SolidBrush brushHighlight = new SolidBrush(colorHighlight);
             // size is the this.Font size of strShow and sets the vertical position of every part.
             // A height of 30 and text of 14 px give y 8.
             SizeF size = TextRenderer.MeasureText(strShow, this.Font);
@@ -257,7 +264,7 @@ namespace Bramenia
             {
                 case Mode.Left:         //最左边
                     if (style == Style.Normal || style == Style.Price)
-                        pevent.Graphics.DrawString(strShow, this.Font, new SolidBrush(this.ForeColor), fOffsetX, (this.Height - size.Height) / 2);
+                        pevent.Graphics.DrawString(strShow, this.Font, brushFore, fOffsetX, (this.Height - size.Height) / 2);
                     else if (style == Style.PriceHighlight)
                     {
                         // A price of exactly "0" is drawn as 免费 in place of the price and suffix,
@@ -276,27 +283,26 @@ namespace Bramenia
                             sizeMid = TextRenderer.MeasureText(strShow, this.Font);
                         SizeF sizeLast = TextRenderer.MeasureText(strLast, this.Font);
                         // The prefix starts at x 0 here, and OffsetX is not applied.
-                        pevent.Graphics.DrawString(strPre, this.Font, new SolidBrush(this.ForeColor), 0, (this.Height - size.Height) / 2);
+                        pevent.Graphics.DrawString(strPre, this.Font, brushFore, 0, (this.Height - size.Height) / 2);
                         // The larger highlight font is lifted by its extra height so its bottom
                         // lines up with the prefix. With heights 17 and 25 it moves up 8 px.
                         if(ftHightLight != null)
-                            pevent.Graphics.DrawString(strShow, ftHightLight, new SolidBrush(colorHighlight), sizePre.Width, (this.Height - size.Height) / 2 - (sizeMid.Height - sizePre.Height));
+                            pevent.Graphics.DrawString(strShow, ftHightLight, brushHighlight, sizePre.Width, (this.Height - size.Height) / 2 - (sizeMid.Height - sizePre.Height));
                         else
-                            pevent.Graphics.DrawString(strShow, this.Font, new SolidBrush(colorHighlight), sizePre.Width, (this.Height - size.Height) / 2);
-                        pevent.Graphics.DrawString(strLast, this.Font, new SolidBrush(this.ForeColor), sizePre.Width + sizeMid.Width, (this.Height - size.Height) / 2);
-                        // Puts the fields back so later paints and RefreshAll see the price again.
-                        // The suffix returns as 元.
+                            pevent.Graphics.DrawString(strShow, this.Font, brushHighlight, sizePre.Width, (this.Height - size.Height) / 2);
+                        pevent.Graphics.DrawString(strLast, this.Font, brushFore, sizePre.Width + sizeMid.Width, (this.Height - size.Height) / 2);
+                        // Puts the fields back so later paints and RefreshAll see the price and
+                        // the suffix again.
                         if (bEnd)
                         {
                             strShow = "0";
-                            if (strLast != "分")
-                                strLast = "元";
+                            strLast = strLastKept;
                         }
                     }
                     break;
                 case Mode.Middle:
                     if (style == Style.Normal || style == Style.Price)
-                        pevent.Graphics.DrawString(strShow, this.Font, new SolidBrush(this.ForeColor), (this.Width - size.Width) / 2, (this.Height - size.Height) / 2);
+                        pevent.Graphics.DrawString(strShow, this.Font, brushFore, (this.Width - size.Width) / 2, (this.Height - size.Height) / 2);
                     else if (style == Style.PriceHighlight)
                     {
                         // Same zero-price rule as Left mode.
@@ -320,31 +326,30 @@ namespace Bramenia
                         // flush with it, and the prefix and suffix are 5 px higher.
                         if (ftHightLight != null)
                         {
-                            pevent.Graphics.DrawString(strPre, this.Font, new SolidBrush(this.ForeColor), xOffset, this.Height - size.Height-5);
-                            pevent.Graphics.DrawString(strShow, ftHightLight, new SolidBrush(colorHighlight), xOffset + sizePre.Width + 1, this.Height -sizeMid.Height);
-                            pevent.Graphics.DrawString(strLast, this.Font, new SolidBrush(this.ForeColor), xOffset + sizePre.Width + sizeMid.Width + 1, this.Height - size.Height-5);
+                            pevent.Graphics.DrawString(strPre, this.Font, brushFore, xOffset, this.Height - size.Height-5);
+                            pevent.Graphics.DrawString(strShow, ftHightLight, brushHighlight, xOffset + sizePre.Width + 1, this.Height -sizeMid.Height);
+                            pevent.Graphics.DrawString(strLast, this.Font, brushFore, xOffset + sizePre.Width + sizeMid.Width + 1, this.Height - size.Height-5);
                         }
                         else
                         {
-                            pevent.Graphics.DrawString(strPre, this.Font, new SolidBrush(this.ForeColor), xOffset, (this.Height - size.Height) / 2);
-                            pevent.Graphics.DrawString(strShow, this.Font, new SolidBrush(colorHighlight), xOffset + sizePre.Width + 1, (this.Height - size.Height) / 2);
-                            pevent.Graphics.DrawString(strLast, this.Font, new SolidBrush(this.ForeColor), xOffset + sizePre.Width + sizeMid.Width + 1, (this.Height - size.Height) / 2);
+                            pevent.Graphics.DrawString(strPre, this.Font, brushFore, xOffset, (this.Height - size.Height) / 2);
+                            pevent.Graphics.DrawString(strShow, this.Font, brushHighlight, xOffset + sizePre.Width + 1, (this.Height - size.Height) / 2);
+                            pevent.Graphics.DrawString(strLast, this.Font, brushFore, xOffset + sizePre.Width + sizeMid.Width + 1, (this.Height - size.Height) / 2);
                         }
                         if (bEnd)
                         {
                             strShow = "0";
-                            if (strLast != "分")
-                                strLast = "元";
+                            strLast = strLastKept;
                         }
                     }
                     break;
                 case Mode.Right:
                     if (style == Style.Normal || style == Style.Price)
-                        pevent.Graphics.DrawString(strShow, this.Font, new SolidBrush(this.ForeColor), this.Width - size.Width, (this.Height - size.Height) / 2);
+                        pevent.Graphics.DrawString(strShow, this.Font, brushFore, this.Width - size.Width, (this.Height - size.Height) / 2);
                     else if (style == Style.PriceHighlight)
                     {
-                        // Right mode turns "0" into 免费 even when the suffix is 分, and it always
-                        // restores the suffix as 元.
+                        // Right mode turns "0" into 免费 even when the suffix is 分, and then
+                        // restores the suffix.
                         if (strShow == "0")
                         {
                             strShow = "";
@@ -357,17 +362,19 @@ namespace Bramenia
                         // Ends the group at the right edge. All three parts are measured in
                         // this.Font, so FontHightLight is not used in this mode.
                         float xOffset = this.Width - sizePre.Width - sizeMid.Width - sizeLast.Width;
-                        pevent.Graphics.DrawString(strPre, this.Font, new SolidBrush(this.ForeColor), xOffset, (this.Height - size.Height) / 2);
-                        pevent.Graphics.DrawString(strShow, this.Font, new SolidBrush(colorHighlight), xOffset + sizePre.Width, (this.Height - size.Height) / 2);
-                        pevent.Graphics.DrawString(strLast, this.Font, new SolidBrush(this.ForeColor), xOffset + sizePre.Width + sizeMid.Width, (this.Height - size.Height) / 2);
+                        pevent.Graphics.DrawString(strPre, this.Font, brushFore, xOffset, (this.Height - size.Height) / 2);
+                        pevent.Graphics.DrawString(strShow, this.Font, brushHighlight, xOffset + sizePre.Width, (this.Height - size.Height) / 2);
+                        pevent.Graphics.DrawString(strLast, this.Font, brushFore, xOffset + sizePre.Width + sizeMid.Width, (this.Height - size.Height) / 2);
                         if (bEnd)
                         {
                             strShow = "0";
-                            strLast = "元";
+                            strLast = strLastKept;
                         }
                     }
                     break;
             }
+            brushFore.Dispose();
+            brushHighlight.Dispose();
         }
         #endregion
     }

@@ -87,16 +87,19 @@ namespace Bramenia
                         // Drawn in BackColor so the edge blends into the background.
                         Pen penNormal = new Pen(this.BackColor, 1f);
                         pevent.Graphics.DrawRectangle(penNormal, this.ClientRectangle);
+                        penNormal.Dispose();
                         break;
                     case Mode.HighLight:
                         // The pen is centred on the ClientRectangle edge and half of it falls
                         // outside the control, so about 1 px shows here and 2 px for Selected.
                         Pen penHighLight = new Pen(color, 2);
                         pevent.Graphics.DrawRectangle(penHighLight, this.ClientRectangle);
+                        penHighLight.Dispose();
                         break;
                     case Mode.Selected:
                         Pen penSelect = new Pen(color, 4);
                         pevent.Graphics.DrawRectangle(penSelect, this.ClientRectangle);
+                        penSelect.Dispose();
                         break;
                 }
             }

@@ -199,8 +199,10 @@ namespace Bramenia
                 Pen pen = new Pen(Color.FromArgb(228, 228, 228), 1);
                 Rectangle rec = new Rectangle(new Point(tbSkip.Location.X - 1, btSkip.Location.Y),
                                                                                 new Size(tbSkip.Size.Width + 2, btSkip.Size.Height - 1));
-                e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(255, 255, 255)), rec);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(255, 255, 255)))
+                    e.Graphics.FillRectangle(brush, rec);
                 e.Graphics.DrawRectangle(pen, rec);
+                pen.Dispose();
             }
         }
 
@@ -447,7 +449,7 @@ namespace Bramenia
             btChild.MyMode = MyButton.Mode.HighLight;
             Point ptChild = btChild.PointToClient(Control.MousePosition);
 
-            if (ptChild.X > btChild.Size.Width && ptChild.Y > btChild.Size.Height)
+            if (ptChild.X < 0 || ptChild.Y < 0 || ptChild.X > btChild.Size.Width || ptChild.Y > btChild.Size.Height)
             {
                 return;
             }

@@ -319,7 +319,7 @@ namespace Bramenia
         private void PbMain_Paint(object sender, PaintEventArgs e)
         {
             // 是否选择了族
-            if (strPathFirmLogo.Length == 0)
+            if (string.IsNullOrEmpty(strPathFirmLogo))
             {
                 return;
             }
@@ -352,7 +352,10 @@ namespace Bramenia
                 e.Graphics.DrawImage(img, rect3, rect1, GraphicsUnit.Pixel);
 
                 // 绘制边框
-                e.Graphics.DrawArc(new Pen(Color.FromArgb(233, 233, 233), 11), rect2, 0, 360); // 边框
+                using (Pen pen = new Pen(Color.FromArgb(233, 233, 233), 11))
+                    e.Graphics.DrawArc(pen, rect2, 0, 360); // 边框
+                img.Dispose();
+                path.Dispose();
             }
             catch (Exception) { }
         }
@@ -472,6 +475,8 @@ namespace Bramenia
             {
                 nCurShow = nCurShowIndex = -1;
             }
+            // The cover is shown: no thumbnail is selected.
+            if (nCurShow == -1) nCurShowIndex = -1;
 
             // With more thumbnails than slots, a window of nPicCnt entries is placed around
             // nCurShow. At the start it is pinned to 1, at the end to the last entry, and
@@ -550,7 +555,8 @@ namespace Bramenia
                 else this.listPic[i].MyMode = MyPictureBox.Mode.Normal;
 
                 // Slots past nCurShowMax are hidden and cleared, so stale images from a longer
-                // list are not kept.
+                // list are not kept; the image they showed is released.
+                Image imgOld = listPic[i].Image;
                 if (index + 1 <= nCurShowMax)
                 {
                     listPic[i].Image = Common.GetImageFromFile(listPathThumbImage[index++]);
@@ -560,6 +566,7 @@ namespace Bramenia
                     listPic[i].Image = null;
                     listPic[i].Visible = false;
                 }
+                if (imgOld != null) imgOld.Dispose();
                 nTop = nTop + szFirstPic.Height + nEdgeSpacePic;
             }
 
@@ -568,6 +575,7 @@ namespace Bramenia
             pbMain.Size = szPBMain;
             try
             {
+                Image imgOldMain = pbMain.Image;
                 if (nCurShow == -1)
                 {
                     pbMainWait.CheckPath = CoverImagePath;
@@ -581,6 +589,7 @@ namespace Bramenia
                     pbMainWait.CheckPath = listPathMiddleImage[nCurShow - 1];
                     pbMain.Image = Common.GetImageFromFile(listPathMiddleImage[nCurShow - 1]);
                 }
+                if (imgOldMain != null) imgOldMain.Dispose();
 
                 // A missing or unreadable picture is routed to the catch block, which either shows
                 // the attribute table or starts the waiting indicator.
@@ -770,8 +779,8 @@ namespace Bramenia
             {
                 btnCur.MyMode = MyButton.Mode.HighLight;
                 Point pt = btnCur.PointToClient(Control.MousePosition);
-                // Returns only when the pointer is past both the right and bottom edges.
-                if (pt.X > btnCur.Size.Width && pt.Y > btnCur.Size.Height)
+                // Returns when the pointer is outside the button.
+                if (pt.X < 0 || pt.Y < 0 || pt.X > btnCur.Size.Width || pt.Y > btnCur.Size.Height)
                 {
                     return;
                 }

@@ -88,6 +88,7 @@ namespace Bramenia
                             SystemInfo.Instance.ImagePath = fbd.SelectedPath;
                             tbImagePath.Text = SystemInfo.Instance.ImagePath;
                         }
+                        fbd.Dispose();
                         break;
                     case "Download":
                         b.MyMode = MyButton.Mode.Normal;
@@ -98,6 +99,7 @@ namespace Bramenia
                             SystemInfo.Instance.DownloadPath = fbd_1.SelectedPath;
                             tbDownloadPath.Text = SystemInfo.Instance.DownloadPath;
                         }
+                        fbd_1.Dispose();
                         break;
                     case "X":
                         b.MyMode = MyButton.Mode.Normal;
@@ -107,6 +109,11 @@ namespace Bramenia
                         b.MyMode = MyButton.Mode.Normal;
                         break;
                 }
+            }
+            else
+            {
+                // Released outside: the press is cancelled and the button looks normal again.
+                b.MyMode = MyButton.Mode.Normal;
             }
         }
 
@@ -152,6 +159,7 @@ namespace Bramenia
             Point[] p = new System.Drawing.Point[5] { new Point(0, 0), new Point(0, this.Height), new Point(this.Width, this.Height),
                                               new Point(this.Width, 0), new Point(0, 0) };
             pevent.Graphics.DrawLines(pp, p);
+            pp.Dispose();
 
             pp = new Pen(Color.FromArgb(228, 228, 228), 1);
             Rectangle rectangle = new Rectangle(tbImagePath.Location.X - 2, tbImagePath.Location.Y - 5, tbImagePath.Size.Width + 4, tbImagePath.Size.Height + 10);
@@ -159,6 +167,7 @@ namespace Bramenia
 
             rectangle = new Rectangle(tbDownloadPath.Location.X - 2, tbDownloadPath.Location.Y - 5, tbDownloadPath.Size.Width + 4, tbDownloadPath.Size.Height + 10);
             pevent.Graphics.DrawRectangle(pp, rectangle);
+            pp.Dispose();
         }
         #endregion
     }

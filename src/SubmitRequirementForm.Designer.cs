@@ -145,7 +145,7 @@ namespace Bramenia
                 this.tbContact.BorderStyle = System.Windows.Forms.BorderStyle.None;
                 this.tbContact.Location = new System.Drawing.Point(pointBigPlace.X + 2, pointBigPlace.Y + 5);
                 this.tbContact.Name = "联系方式";
-                this.tbContact.Size = new System.Drawing.Size(this.Width - 40 - 20 - label2.Size.Width - 4, 20);
+                this.tbContact.Size = new System.Drawing.Size(this.Width - 40 - 20 - label3.Size.Width - 4, 20);
                 this.tbContact.Font = new Font("Arial", 12F, FontStyle.Regular);
                 this.tbContact.AutoSize = false;
                 this.tbContact.TabIndex = 6;
@@ -179,7 +179,7 @@ namespace Bramenia
                 this.tbContactTime.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 this.tbContactTime.Location = pointBigPlace;
                 this.tbContactTime.Name = "联系时间";
-                this.tbContactTime.Size = new System.Drawing.Size(this.Width - 40 - 20 - label2.Size.Width, 30);
+                this.tbContactTime.Size = new System.Drawing.Size(this.Width - 40 - 20 - label4.Size.Width, 30);
                 this.tbContactTime.Font = new Font("Arial", 12F, FontStyle.Regular);
                 this.tbContactTime.AutoSize = false;
                 this.tbContactTime.TabIndex = 7;
@@ -188,7 +188,7 @@ namespace Bramenia
                 // 
                 this.dtp.Location = pointBigPlace;
                 this.dtp.Font = new Font("Arial", 10F, FontStyle.Regular);
-                this.dtp.Size = new System.Drawing.Size(this.Width - 40 - 20 - label2.Size.Width, 30);
+                this.dtp.Size = new System.Drawing.Size(this.Width - 40 - 20 - label4.Size.Width, 30);
                 this.dtp.Format = DateTimePickerFormat.Custom; //“Custom”枚举类型，自定义格式  
                 this.dtp.CustomFormat = "yyyy-MM-dd";
                 this.dtp.Value = System.DateTime.Now;
@@ -227,7 +227,7 @@ namespace Bramenia
                 this.tbDescribe.Location = pointBigPlace;
                 this.tbDescribe.Multiline = true;
                 this.tbDescribe.Name = "具体需求";
-                this.tbDescribe.Size = new System.Drawing.Size(this.Width - 40 - 20 - label2.Size.Width, 150);
+                this.tbDescribe.Size = new System.Drawing.Size(this.Width - 40 - 20 - label5.Size.Width, 150);
                 this.tbDescribe.Font = new Font("Arial", 12F, FontStyle.Regular);
                 this.tbDescribe.AutoSize = false;
                 this.tbDescribe.TabIndex = 8;

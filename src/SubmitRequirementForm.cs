@@ -134,7 +134,7 @@ namespace Bramenia
                             string input = regex.Match(tbContact.Text).ToString();
                             if (input.Length > 0)
                             {
-                                // The button is disabled before the request is sent. The form
+                                // The button is disabled while the request is sent. The form
                                 // closes only when the call returns true.
                                 btnSubmit.MyMode = MyButton.Mode.Disable;
 
@@ -157,15 +157,19 @@ namespace Bramenia
                                         Close();
                                     }
                                 }
+                                // A failed submission leaves the form open, and the button can be
+                                // pressed again.
+                                btnSubmit.MyMode = MyButton.Mode.Normal;
                             }
                             else
                             {
                                 MessageBox.Show("电话号码有误！","提示");
                             }
                         }
-                        catch(Exception)
+                        catch(Exception ex)
                         {
-                            MessageBox.Show("输入有误，请检查！", "提示");
+                            btnSubmit.MyMode = MyButton.Mode.Normal;
+                            MessageBox.Show("提交失败(" + ex.Message + ")", "提示");
                         }
                         break;
                     case "X":
@@ -221,6 +225,7 @@ namespace Bramenia
             Point[] p = new System.Drawing.Point[5] { new Point(0, 0), new Point(0, this.Height), new Point(this.Width, this.Height),
                                               new Point(this.Width, 0), new Point(0, 0) };
             pevent.Graphics.DrawLines(pp, p);
+            pp.Dispose();
 
             pp = new Pen(Color.FromArgb(0, 0, 0), 1);
 
@@ -236,7 +241,7 @@ namespace Bramenia
                 Rectangle rectangle = new Rectangle(tbContact.Location.X - 2, tbContact.Location.Y - 5, tbContact.Size.Width + 4, tbContact.Size.Height + 10);
                 pevent.Graphics.DrawRectangle(pp, rectangle);
             }
-
+            pp.Dispose();
         }
         #endregion
     }

@@ -220,14 +220,18 @@ namespace Bramenia
             //获取用户IP
             try
             {
-                System.IO.Stream s = System.Net.WebRequest.Create("http://www.ip138.com/ips138.asp").GetResponse().GetResponseStream();
-                System.IO.StreamReader sr = new System.IO.StreamReader(s, System.Text.Encoding.Default);
-                String strAllText = sr.ReadToEnd();
-                int indexStart = strAllText.IndexOf("您的IP地址是：[") + 9;
-                int indexEnd = strAllText.IndexOf("]", indexStart);
-                strIP = strAllText.Substring(indexStart, indexEnd - indexStart);
-                sr.Close();
-                s.Close();
+                using (System.Net.WebResponse r = System.Net.WebRequest.Create("http://www.ip138.com/ips138.asp").GetResponse())
+                {
+                    System.IO.Stream s = r.GetResponseStream();
+                    System.IO.StreamReader sr = new System.IO.StreamReader(s, System.Text.Encoding.Default);
+                    String strAllText = sr.ReadToEnd();
+                    int indexStart = strAllText.IndexOf("您的IP地址是：[") + 9;
+                    if (indexStart < 9) throw new FormatException("no IP in the page");
+                    int indexEnd = strAllText.IndexOf("]", indexStart);
+                    strIP = strAllText.Substring(indexStart, indexEnd - indexStart);
+                    sr.Close();
+                    s.Close();
+                }
             }
             catch (System.Exception ex)
             {

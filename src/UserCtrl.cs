@@ -62,8 +62,8 @@ namespace Bramenia
         }
 
         /// <summary>
-        /// Success is signalled only through Token: it is cleared on a non-"0000" result, but on an
-        /// exception it keeps its previous value.
+        /// Success is signalled only through Token: it is cleared on a non-"0000" result and on an
+        /// answer that cannot be read.
         /// </summary>
         public void Login(string strN, string strP)
         {
@@ -73,9 +73,8 @@ namespace Bramenia
                 // The password is sent as base64 of its bytes in the system default code page, so
                 // non-ASCII passwords depend on the machine's locale.
                 byte[] bytP = System.Text.Encoding.Default.GetBytes(strP);
-                // The name is inserted without JSON escaping, so a quote in it makes the body
-                // invalid and the request falls into the silent catch.
-                string strSend = "{\"username\":\"" + strN + "\",\"userpassword\":\"" + System.Convert.ToBase64String(bytP) + "\"}";
+                // JsonConvert.ToString quotes and escapes the name, so a quote or brace stays part of it.
+                string strSend = "{\"username\":" + JsonConvert.ToString(strN) + ",\"userpassword\":\"" + System.Convert.ToBase64String(bytP) + "\"}";
                 JObject joRecv = (JObject)JsonConvert.DeserializeObject(Http.Post(SystemInfo.Instance.RestServerURL + "users/login.json", strSend, "USER001", System.Text.Encoding.Default));
                 if (joRecv["result"].ToString() != "0000")
                 {
@@ -96,6 +95,7 @@ namespace Bramenia
             }
             catch (System.Exception)
             {
+                uUser.Token = "";
             }
         }
         public void Logout()

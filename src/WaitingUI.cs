@@ -148,9 +148,9 @@ namespace Bramenia
                 }
                 else
                 {
-                    ++nPos;
-                    // In Circle mode nPos cycles through the GIF frames.
-                    nPos %= nCnt;
+                    // In Circle mode nPos cycles through the GIF frames; it is written once, already
+                    // wrapped, so a paint never reads a frame index equal to the frame count.
+                    nPos = (nPos + 1) % nCnt;
                 }
 
                 
@@ -215,6 +215,8 @@ namespace Bramenia
                 {
                     pevent.Graphics.DrawLine(pen, new Point(nPos, 0), new Point(nPos + (int)(this.ClientRectangle.Width * fHZShare), 0));
                 }
+                penBack.Dispose();
+                pen.Dispose();
             }
             else
             {

@@ -2,7 +2,7 @@
  * Replacement for the two ini-file calls of Windows' kernel32 that src/IniFile.cs makes, built by
  * the build as libkernel32.so beside Bramenia.dll, where Mono finds it for [DllImport("kernel32")].
  * Not Windows' code: a small reader and writer of "[Section]" and "Key=Value" lines.
- * Strings arrive as UTF-8; the return values are 64-bit, as IniFile declares them.
+ * Strings arrive as UTF-8; the return values are 32-bit, as Windows declares them and IniFile reads them.
  */
 #include <stdio.h>
 #include <stdlib.h>
@@ -56,7 +56,7 @@ static char *value_of(char *line, const char *key)
     return *p == '=' ? trim(p + 1) : NULL;
 }
 
-int64_t GetPrivateProfileString(const char *section, const char *key, const char *def,
+int32_t GetPrivateProfileString(const char *section, const char *key, const char *def,
                                 char *ret, int32_t size, const char *path)
 {
     char *all = read_all(path), *line, *save = NULL, *found = NULL;
@@ -72,10 +72,10 @@ int64_t GetPrivateProfileString(const char *section, const char *key, const char
         ret[size - 1] = 0;
     }
     free(all);
-    return size > 0 ? (int64_t)strlen(ret) : 0;
+    return size > 0 ? (int32_t)strlen(ret) : 0;
 }
 
-int64_t WritePrivateProfileString(const char *section, const char *key, const char *val,
+int32_t WritePrivateProfileString(const char *section, const char *key, const char *val,
                                   const char *path)
 {
     char *all = read_all(path), *line, *save = NULL;

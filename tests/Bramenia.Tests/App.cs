@@ -98,6 +98,12 @@ namespace Bramenia.Tests
             return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
+        /// <summary>Runs a refresh's worker once more, as an answer that arrives after a newer refresh's.</summary>
+        public static void Late(object refresh)
+        {
+            refresh.GetType().GetMethod("RefreshThread", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(refresh, null);
+        }
+
         public static void Raise(Control c, string method, EventArgs e)
         {
             c.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });

@@ -42,9 +42,14 @@ namespace Bramenia.Tests
             app.Browse();
             app.ClickNode("窗");
             app.WaitShown(Grid, "平开窗01", "平开窗02", "平开窗03", "平开窗04", "推拉窗01", "推拉窗02", "推拉窗03");
+            object windows = App.Field(FamilyBriefCtrl.Instance, "mostFresh");
             app.ClickNode("门");
-            app.WaitShown(Grid, Enumerable.Range(1, 12).Select(i => "单扇平开门" + i.ToString("00")).ToArray());
+            string[] doors = Enumerable.Range(1, 12).Select(i => "单扇平开门" + i.ToString("00")).ToArray();
+            app.WaitShown(Grid, doors);
             PageControl pages = FamilyBriefCtrl.Instance.PageCtrl;
+            App.Late(windows);
+            Assert.Equal(doors, app.Shown(Grid));
+            Assert.Equal(3, app.Ui(() => pages.MaxPage));
             app.Click(app.Ui(() => ((System.Collections.Generic.List<MyButton>)App.Field(pages, "listPage")).First(b => b.MyText == "2")));
             app.WaitShown(Grid, "单扇平开门13", "单扇平开门14", "双扇门01", "双扇门02", "双扇门03", "双扇门04", "双扇门05", "双扇门06", "双扇门07", "双扇门08", "双扇门09", "双扇门10");
             app.Click((Control)App.Field(pages, "btLast"));
@@ -57,11 +62,13 @@ namespace Bramenia.Tests
         [Fact]
         public void SearchByEnterAndByButton()
         {
-            app.Browse();
+            app.Press(1);
             MyTextBox box = app.Main<MyTextBox>("tbSearch");
             app.Ui(() => box.Text = "泵");
             app.Ui(() => App.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Return)));
             app.WaitShown(Grid, "离心水泵", "管道泵");
+            Assert.False(app.Ui(() => app.Main<FamilyValueEvaluationUI>("uiFamilyValueEvaluation").Visible));
+            Assert.True(app.Ui(() => app.Main<FamilyBrowsingUI>("uiFamilyBrowsing").Visible));
             app.Ui(() => box.Text = "双扇门1");
             app.Click(app.Main<MyButton>("btnSearch"));
             app.WaitShown(Grid, "双扇门10", "双扇门11", "双扇门12");
@@ -104,9 +111,9 @@ namespace Bramenia.Tests
         {
             app.Browse();
             app.Ui(() => App.Raise(MainForm.Instance, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0)));
-            app.Ui(() => Cursor.Position = new Point(300, 200));
+            app.Ui(() => Cursor.Position = new Point(110, 60));
             app.Ui(() => App.Raise(MainForm.Instance, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 0, 0, 0)));
-            Assert.Equal(new Point(290, 190), app.Ui(() => MainForm.Instance.Location));
+            Assert.Equal(new Point(100, 50), app.Ui(() => MainForm.Instance.Location));
 
             string reports = Path.Combine(app.Store, "reports.txt");
             int before = File.Exists(reports) ? File.ReadAllLines(reports).Length : 0;

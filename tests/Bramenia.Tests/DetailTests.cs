@@ -31,6 +31,9 @@ namespace Bramenia.Tests
             Assert.Equal(new[] { "正视图", "侧视图", "属性图" }, app.Ui(() => Detail.TagNameList.ToArray()));
             Assert.Equal(new[] { "宽度=620", "高度=2010", "材质=铝合金" }, app.Ui(() => Detail.Attributes.Select(a => a.Title + "=" + a.Note).ToArray()));
             Assert.Equal("单扇门", app.Ui(() => Detail.ComponentBrief.First(kv => kv.Title == "类别").Note));
+            ListView brief = (ListView)App.Field(Detail, "lvComponentBrief");
+            app.Ui(() => Detail.RefreshAll());
+            Assert.InRange(app.Ui(() => brief.Width - 18 - brief.Columns.Cast<ColumnHeader>().Sum(c => c.Width)), 0, 3);
 
             PictureShowListUI pictures = (PictureShowListUI)App.Field(Detail, "psluiPicShowList");
             app.Click(app.Ui(() => ((System.Collections.Generic.List<MyPictureBox>)App.Field(pictures, "listPic"))[2]));
@@ -38,8 +41,12 @@ namespace Bramenia.Tests
             App.WaitFor(() => app.Ui(() => table.Visible && table.Items.Count == 3));
 
             app.WaitShown(FamilySameCtrl.Instance.SameUI, "单扇平开门01", "单扇平开门05", "单扇平开门09");
+            object older = App.Field(FamilySameCtrl.Instance, "mostFresh");
             app.ClickUnit(FamilySameCtrl.Instance.SameUI, 2);
             app.WaitDetail("单扇平开门09");
+            app.WaitShown(FamilySameCtrl.Instance.SameUI, "单扇平开门01", "单扇平开门05");
+            App.Late(older);
+            Assert.Equal(new[] { "单扇平开门01", "单扇平开门05" }, app.Shown(FamilySameCtrl.Instance.SameUI));
 
             app.Press(1);
             app.WaitShown(FamilyRecommendCtrl.Instance.RecommendUI2, "单扇平开门01", "单扇平开门05", "单扇平开门09");

@@ -45,7 +45,7 @@ namespace Bramenia.Tests
         public void TwoUploadsEachShowTheirOwnNameAndPreviewAndAreScoredByTheRule()
         {
             string door = Path.Combine(App.Dir, "测试门.rfa"), cabinet = Path.Combine(App.Dir, "cabinet.rfa");
-            File.WriteAllText(door, "宽度=900\n高度=2100\n材质=木\n[M0921]\n[M1021]\n");
+            File.WriteAllText(door, "宽度=900\n高度=2100\n材质=木\n[M0921]\n[M1021]\n宽度=1000\n");
             File.WriteAllText(cabinet, "Depth=600\n");
             string preview = SystemInfo.Instance.ImagePath + "tmp.jpeg";
             app.LogIn();
@@ -56,11 +56,17 @@ namespace Bramenia.Tests
             byte[] first = File.ReadAllBytes(preview);
             Assert.Equal(MyButton.Mode.Normal, app.Ui(() => ((MyButton)App.Field(View, "btnStartEvaluation")).MyMode));
             Assert.Equal("85", Score());
+            Newtonsoft.Json.Linq.JObject upload = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllLines(Path.Combine(app.Store, "uploads.txt")).Last());
+            Assert.Equal(new[] { "900", "1000" }, upload["attrFile"]["宽度"].Select(v => (string)v));
 
             Upload(cabinet);
             App.WaitFor(() => app.Ui(() => View.FileName) == "cabinet");
             Assert.NotEqual(first, File.ReadAllBytes(preview));
             Assert.Equal("65", Score());
+
+            // A family that fails to load leaves no name.
+            app.Ui(() => { View.FileName = ""; View.RefreshAll(); });
+            Assert.Equal("", App.Field(App.Field(View, "lbNoteName"), "strShow"));
         }
 
         [Fact]
@@ -95,6 +101,19 @@ namespace Bramenia.Tests
             Assert.Equal("artificial", (string)request["type"]);
             Assert.Equal("第一行\n第二行", (string)request["requirement"]);
             Assert.Equal(FamilyEvaluationCtrl.Instance.UniqueID, (string)request["bimFileId"]);
+
+            // The session ends on the server, so the next upload is refused: no request names the file before.
+            Http.Post(SystemInfo.Instance.RestServerURL + "users/logout.json", "{\"uToken\":\"" + UserCtrl.Instance.Token + "\"}", "USER002", System.Text.Encoding.UTF8);
+            File.WriteAllText(Path.Combine(App.Dir, "柜2.rfa"), "[G2]\n");
+            Upload(Path.Combine(App.Dir, "柜2.rfa"));
+            App.WaitFor(() => app.Ui(() => View.FileName) == "柜2");
+            app.Ui(() => UserCtrl.Instance.Login("demo", "demo123"));
+            app.ClickLater(app.Ui(() => (Control)App.Field(View, "btnManualEvaluation")));
+            form = app.Window<SubmitRequirementForm>();
+            app.Ui(() => ((TextBox)App.Field(form, "tbContact")).Text = "13800138000");
+            app.ClickLater((Control)App.Field(form, "btnSubmit"));
+            Assert.Equal("提交失败(未找到上传的族)", app.Answer());
+            app.Click((Control)App.Field(form, "btnExit"));
         }
     }
 }
