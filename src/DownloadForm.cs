@@ -122,6 +122,10 @@ namespace Bramenia {
                         break;
                 }
             }
+            else if(btn.MyMode == MyButton.Mode.Selected) {
+                // Released outside: the press is cancelled and the button looks as before it.
+                btn.MyMode = MyButton.Mode.Normal;
+            }
         }
 
         /// <summary>

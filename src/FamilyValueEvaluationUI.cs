@@ -608,6 +608,11 @@ namespace Bramenia
 
             if (ptM.X < 0 || ptM.Y < 0 || ptM.X > bt.Size.Width || ptM.Y > bt.Size.Height)
             {
+                // Released outside: the press is cancelled and the button looks as before it.
+                if (bt.MyMode == MyButton.Mode.Selected)
+                {
+                    bt.MyMode = MyButton.Mode.Normal;
+                }
                 return;
             }
 

@@ -666,7 +666,14 @@ namespace Bramenia
             if (pButton.MyMode != MyButton.Mode.Disable)
             {
                 Point pt = pButton.PointToClient(MousePosition);
-                if (pt.X < 0 || pt.Y < 0 || pt.X > pButton.Size.Width || pt.Y > pButton.Size.Height) return;
+                if (pt.X < 0 || pt.Y < 0 || pt.X > pButton.Size.Width || pt.Y > pButton.Size.Height)
+                {
+                    // Released outside: the press is cancelled; a view button stays selected only
+                    // while its view is shown.
+                    pButton.MyMode = (pButton == btnFamilyBrowsing && uiFamilyBrowsing.Visible) || (pButton == btnFamilyValueEvaluation && uiFamilyValueEvaluation.Visible)
+                        ? MyButton.Mode.Selected : MyButton.Mode.Normal;
+                    return;
+                }
 
                 // MyText is the command key here, so each case string must match the MyText set in
                 // MainForm_Load; IsTextShow false keeps it off screen.
