@@ -102,7 +102,7 @@ namespace Bramenia.Tests
             Assert.Equal("第一行\n第二行", (string)request["requirement"]);
             Assert.Equal(FamilyEvaluationCtrl.Instance.UniqueID, (string)request["bimFileId"]);
 
-            // The session ends on the server, so the next upload is refused: no request names the file before.
+            // The session ends on the server, so the next upload is refused; a request then names no earlier file.
             Http.Post(SystemInfo.Instance.RestServerURL + "users/logout.json", "{\"uToken\":\"" + UserCtrl.Instance.Token + "\"}", "USER002", System.Text.Encoding.UTF8);
             File.WriteAllText(Path.Combine(App.Dir, "柜2.rfa"), "[G2]\n");
             Upload(Path.Combine(App.Dir, "柜2.rfa"));
