@@ -229,18 +229,18 @@ namespace Bramenia {
             pevent.Graphics.DrawLines(pen, linePoints);
 
             Rectangle rect;
-            Pen erlinepen = new Pen(Color.FromArgb(228, 228, 228), 1f);
+            Pen framePen = new Pen(Color.FromArgb(228, 228, 228), 1f);
 
             // This draws a light frame 2px wider on each side and 5px taller above and below each
             // borderless text box.
             rect = new Rectangle(tbURL.Location.X - 2, tbURL.Location.Y - 5, tbURL.Size.Width + 4, tbURL.Size.Height + 10);
-            pevent.Graphics.DrawRectangle(erlinepen, rect);
+            pevent.Graphics.DrawRectangle(framePen, rect);
             rect = new Rectangle(tbName.Location.X - 2, tbName.Location.Y - 5, tbName.Size.Width + 4, tbName.Size.Height + 10);
-            pevent.Graphics.DrawRectangle(erlinepen, rect);
+            pevent.Graphics.DrawRectangle(framePen, rect);
             rect = new Rectangle(tbDownPath.Location.X - 2, tbDownPath.Location.Y - 5, tbDownPath.Size.Width + 4, tbDownPath.Size.Height + 10);
-            pevent.Graphics.DrawRectangle(erlinepen, rect);
+            pevent.Graphics.DrawRectangle(framePen, rect);
             pen.Dispose();
-            erlinepen.Dispose();
+            framePen.Dispose();
         }
         #endregion
 

@@ -161,18 +161,18 @@ namespace Bramenia
             List<KeyValue> kvList = new List<KeyValue>();
             try
             {
-                JObject job2 = (JObject)JsonConvert.DeserializeObject(strJson);
-                kvList.Add(new KeyValue("facilitatorId", (job2["facilitatorId"]).ToString()));
-                kvList.Add(new KeyValue("listImageId", (job2["listImageId"]).ToString()));
-                kvList.Add(new KeyValue("coverImageId", (job2["coverImageId"]).ToString()));
-                kvList.Add(new KeyValue("modelImageId", (job2["modelImageId"]).ToString()));
-                kvList.Add(new KeyValue("resourceUrlId", (job2["resourceUrlId"]).ToString()));
-                string album = (job2["album"]).ToString();
+                JObject joFiles = (JObject)JsonConvert.DeserializeObject(strJson);
+                kvList.Add(new KeyValue("facilitatorId", (joFiles["facilitatorId"]).ToString()));
+                kvList.Add(new KeyValue("listImageId", (joFiles["listImageId"]).ToString()));
+                kvList.Add(new KeyValue("coverImageId", (joFiles["coverImageId"]).ToString()));
+                kvList.Add(new KeyValue("modelImageId", (joFiles["modelImageId"]).ToString()));
+                kvList.Add(new KeyValue("resourceUrlId", (joFiles["resourceUrlId"]).ToString()));
+                string album = (joFiles["album"]).ToString();
                 if (album.Length > 0)
                 {
-                    JArray ja2 = JArray.Parse(album);
+                    JArray jaAlbum = JArray.Parse(album);
                     int nAlbumCount = 0;
-                    foreach (JObject jobAlbum in ja2)
+                    foreach (JObject jobAlbum in jaAlbum)
                     {
                         string str = (jobAlbum["thumbImageId"]).ToString();
                         kvList.Add(new KeyValue(nAlbumCount.ToString() + "thumbImageId", str));
@@ -297,48 +297,48 @@ namespace Bramenia
                     bFirst = true;
                 }
                 strIDJsonT += "}";
-                string strFirst = Http.Post(SystemInfo.Instance.RestServerURL + "bims/query.json", strIDJsonT, "BIM001", Encoding.Default);
+                string strRecv = Http.Post(SystemInfo.Instance.RestServerURL + "bims/query.json", strIDJsonT, "BIM001", Encoding.Default);
                 // strIDJsonT and bFirst are reused from here on to build the "bimIds=a,b,c" query
                 // string for the image download. bFirst now means that no ID has been added yet.
                 strIDJsonT = "";
                 bFirst = true;
-                JObject job = (JObject)JsonConvert.DeserializeObject(strFirst);
-                JObject job0 = (JObject)job["message"];
-                long nSum = long.Parse((job0["totalSize"]).ToString());
+                JObject joAll = (JObject)JsonConvert.DeserializeObject(strRecv);
+                JObject joItem = (JObject)joAll["message"];
+                long nSum = long.Parse((joItem["totalSize"]).ToString());
                 // nSum / nPageSize is done in double and rounded up, so a total of 23 with a page
                 // size of 10 gives 3 pages, and a total of 0 gives 0 pages.
                 nMaxPageCnt = long.Parse(Math.Ceiling(Convert.ToDecimal((double)nSum / nPageSize)).ToString());
-                string str1 = (job0["pageList"]).ToString();
-                JArray ja = JArray.Parse(str1);
+                string strList = (joItem["pageList"]).ToString();
+                JArray jaList = JArray.Parse(strList);
                 // The loop always runs over all nPageSize slots. Slots beyond the returned
                 // pageList are marked inactive and get empty strings, so UI units left over from
                 // an earlier page are cleared.
                 for (int i = 0; i < nPageSize; i++)
                 {
-                    JObject job3 = (i < ja.Count) ? (JObject)ja[i] : null;
-                    listFamily[i].IsActive = (job3 != null);
+                    JObject joFamily = (i < jaList.Count) ? (JObject)jaList[i] : null;
+                    listFamily[i].IsActive = (joFamily != null);
 
                     #region listFamily[i]赋值
-                    listFamily[i].BIMID = (job3 != null) ? (job3["bimId"]).ToString() : "";
+                    listFamily[i].BIMID = (joFamily != null) ? (joFamily["bimId"]).ToString() : "";
                     // The bimId becomes a folder name under ImagePath. Anything that is empty, "."
                     // or "..", or that contains invalid file-name characters, gets no folder, no
                     // cached files and no image paths.
-                    bool bHasFolder = (job3 != null) && IsPlainName(listFamily[i].BIMID);
-                    listFamily[i].Title = (job3 != null) ? (job3["title"]).ToString() : "";
-                    listFamily[i].CategoryID = (job3 != null) ? (job3["categoryId"]).ToString() : "";
-                    listFamily[i].OwnID = (job3 != null) ? (job3["ownerId"]).ToString() : "";
-                    listFamily[i].CategoryName = (job3 != null) ? (job3["categoryName"]).ToString() : "";
-                    listFamily[i].BIMFacilitatorID = (job3 != null) ? (job3["bimFacilitatorId"]).ToString() : "";
-                    listFamily[i].BIMFacilitatorName = (job3 != null) ? (job3["bimFacilitatorName"]).ToString() : "";
+                    bool bHasFolder = (joFamily != null) && IsPlainName(listFamily[i].BIMID);
+                    listFamily[i].Title = (joFamily != null) ? (joFamily["title"]).ToString() : "";
+                    listFamily[i].CategoryID = (joFamily != null) ? (joFamily["categoryId"]).ToString() : "";
+                    listFamily[i].OwnID = (joFamily != null) ? (joFamily["ownerId"]).ToString() : "";
+                    listFamily[i].CategoryName = (joFamily != null) ? (joFamily["categoryName"]).ToString() : "";
+                    listFamily[i].BIMFacilitatorID = (joFamily != null) ? (joFamily["bimFacilitatorId"]).ToString() : "";
+                    listFamily[i].BIMFacilitatorName = (joFamily != null) ? (joFamily["bimFacilitatorName"]).ToString() : "";
                     listFamily[i].SourceType = listFamily[i].BIMFacilitatorName;
-                    listFamily[i].RevitVersion = (job3 != null) ? (job3["revitVersion"]).ToString() : "";
-                    listFamily[i].Precision = (job3 != null) ? (job3["precision"]).ToString() : "";
-                    listFamily[i].CostType = (job3 != null) ? (job3["costType"]).ToString() : "";
-                    listFamily[i].Credit = (job3 != null) ? (job3["credit"]).ToString() : "";
-                    listFamily[i].Clicks = (job3 != null) ? (job3["clicks"]).ToString() : "";
-                    listFamily[i].Downs = (job3 != null) ? (job3["downs"]).ToString() : "";
-                    listFamily[i].Language = (job3 != null) ? (job3["language"]).ToString() : "";
-                    listFamily[i].PublishTime = (job3 != null) ? (job3["publishTime"]).ToString() : "";
+                    listFamily[i].RevitVersion = (joFamily != null) ? (joFamily["revitVersion"]).ToString() : "";
+                    listFamily[i].Precision = (joFamily != null) ? (joFamily["precision"]).ToString() : "";
+                    listFamily[i].CostType = (joFamily != null) ? (joFamily["costType"]).ToString() : "";
+                    listFamily[i].Credit = (joFamily != null) ? (joFamily["credit"]).ToString() : "";
+                    listFamily[i].Clicks = (joFamily != null) ? (joFamily["clicks"]).ToString() : "";
+                    listFamily[i].Downs = (joFamily != null) ? (joFamily["downs"]).ToString() : "";
+                    listFamily[i].Language = (joFamily != null) ? (joFamily["language"]).ToString() : "";
+                    listFamily[i].PublishTime = (joFamily != null) ? (joFamily["publishTime"]).ToString() : "";
                     listFamily[i].PathFacilitatorLogo = bHasFolder ? (SystemInfo.Instance.ImagePath + listFamily[i].BIMID + "\\facilitatorLogo.jpeg") : "";
                     listFamily[i].PathListImage = bHasFolder ? (SystemInfo.Instance.ImagePath + listFamily[i].BIMID + "\\listImage.jpeg") : "";
 
@@ -359,56 +359,56 @@ namespace Bramenia
                             string strFileJsonPath = SystemInfo.Instance.ImagePath + listFamily[i].BIMID + "/" + listFamily[i].BIMID + ".txt";
                             if (File.Exists(strFileJsonPath))
                             {
-                                StreamReader sr1 = new StreamReader(strFileJsonPath, Encoding.UTF8);
-                                string strHere = sr1.ReadToEnd();
-                                sr1.Close();
-                                List<KeyValue> kv1 = FilesIDJsonToPair(strHere);
-                                List<KeyValue> kv2 = FilesIDJsonToPair((job3["filesJson"]).ToString());
+                                StreamReader sr = new StreamReader(strFileJsonPath, Encoding.UTF8);
+                                string strHere = sr.ReadToEnd();
+                                sr.Close();
+                                List<KeyValue> kvCached = FilesIDJsonToPair(strHere);
+                                List<KeyValue> kvReceived = FilesIDJsonToPair((joFamily["filesJson"]).ToString());
                                 bool needDelete = false;
                                 // This pairs the keys in the new and cached ID lists. A key whose
                                 // ID differs is marked for update, and matched keys are removed
                                 // from both lists. Keys left in either list, whether new or
                                 // dropped, are marked too. Walking backwards keeps the indexes
                                 // valid while items are removed.
-                                for (int j = (kv2.Count - 1); j >= 0; j--)
+                                for (int j = (kvReceived.Count - 1); j >= 0; j--)
                                 {
                                     needDelete = false;
-                                    for (int h = (kv1.Count - 1); h >= 0; h--)
+                                    for (int h = (kvCached.Count - 1); h >= 0; h--)
                                     {
-                                        if (kv2[j].Title == kv1[h].Title)
+                                        if (kvReceived[j].Title == kvCached[h].Title)
                                         {
-                                            if (kv2[j].Note != kv1[h].Note)
-                                                listFamily[i].NeedUpdataPicName.Add(kv2[j].Title);
-                                            kv1.RemoveAt(h);
+                                            if (kvReceived[j].Note != kvCached[h].Note)
+                                                listFamily[i].NeedUpdataPicName.Add(kvReceived[j].Title);
+                                            kvCached.RemoveAt(h);
                                             needDelete = true;
                                             break;
                                         }
                                     }
                                     if (needDelete)
-                                        kv2.RemoveAt(j);
+                                        kvReceived.RemoveAt(j);
                                 }
-                                foreach (KeyValue kvt in kv2)
+                                foreach (KeyValue kvt in kvReceived)
                                     listFamily[i].NeedUpdataPicName.Add(kvt.Title);
-                                foreach (KeyValue kvt in kv1)
+                                foreach (KeyValue kvt in kvCached)
                                     listFamily[i].NeedUpdataPicName.Add(kvt.Title);
                                 // The cache file is overwritten even when nothing changed. If
                                 // filesJson fails to parse, both key lists come back empty, so
                                 // nothing is marked for update but the raw text is still saved.
                                 FileStream fs = new FileStream(strFileJsonPath, FileMode.Create);
                                 StreamWriter sw = new StreamWriter(fs, Encoding.UTF8);
-                                sw.Write((job3["filesJson"]).ToString());
+                                sw.Write((joFamily["filesJson"]).ToString());
                                 sw.Flush();
                                 sw.Close();
                                 fs.Close();
                             }
                             else
                             {
-                                List<KeyValue> kv2 = FilesIDJsonToPair((job3["filesJson"]).ToString());
-                                foreach (KeyValue kvt in kv2)
+                                List<KeyValue> kvReceived = FilesIDJsonToPair((joFamily["filesJson"]).ToString());
+                                foreach (KeyValue kvt in kvReceived)
                                     listFamily[i].NeedUpdataPicName.Add(kvt.Title);
                                 FileStream fs = new FileStream(strFileJsonPath, FileMode.Create);
                                 StreamWriter sw = new StreamWriter(fs, Encoding.UTF8);
-                                sw.Write((job3["filesJson"]).ToString());
+                                sw.Write((joFamily["filesJson"]).ToString());
                                 sw.Flush();
                                 sw.Close();
                                 fs.Close();
@@ -477,12 +477,12 @@ namespace Bramenia
                 // becomes "bimIds=a,b".
                 if (strIDJsonT.Length > 0)
                 {
-                    int n1 = strIDJsonT.LastIndexOf(',');
-                    if ((strIDJsonT.Length - 1) == n1)
+                    int nComma = strIDJsonT.LastIndexOf(',');
+                    if ((strIDJsonT.Length - 1) == nComma)
                     {
-                        if (n1 > 0)
+                        if (nComma > 0)
                         {
-                            strIDJsonT=strIDJsonT.Remove(n1);
+                            strIDJsonT=strIDJsonT.Remove(nComma);
                         }
                     }
                 }
@@ -490,8 +490,8 @@ namespace Bramenia
                 // The list view and the pager are refreshed on separate threads before the images
                 // are downloaded. Items whose images are being fetched therefore first show with
                 // missing pictures, and the images appear only on a later refresh.
-                Thread refreshthead1 = new Thread((new DelegateRefresh() { mainThread = new DelegateRefresh.refreshDelegate(fbUI.RefreshAll) }).RefreshFunction);
-                refreshthead1.Start();
+                Thread thRefreshUI = new Thread((new DelegateRefresh() { mainThread = new DelegateRefresh.refreshDelegate(fbUI.RefreshAll) }).RefreshFunction);
+                thRefreshUI.Start();
 
                 // The pager values must be set before its refresh thread starts, because RefreshUI
                 // reads them; like the units, only by the newest refresh.
@@ -501,8 +501,8 @@ namespace Bramenia
                     pc.CurShowPage = nPageNum;
                     _instance.bIsAvailable = true;
                 }
-                Thread refreshthead2 = new Thread((new DelegateRefresh() { mainThread = new DelegateRefresh.refreshDelegate(pc.RefreshUI) }).RefreshFunction);
-                refreshthead2.Start();
+                Thread thRefreshPage = new Thread((new DelegateRefresh() { mainThread = new DelegateRefresh.refreshDelegate(pc.RefreshUI) }).RefreshFunction);
+                thRefreshPage.Start();
 
                 // The download request is only sent when at least one item needs images.
                 if (strIDJsonT.Length > 0)
@@ -515,26 +515,26 @@ namespace Bramenia
                     {
                         strIDJsonT += "&files=110000";
                     }
-                    job = (JObject)JsonConvert.DeserializeObject(Http.Get(SystemInfo.Instance.RestServerURL + "bim/files.json",
+                    joAll = (JObject)JsonConvert.DeserializeObject(Http.Get(SystemInfo.Instance.RestServerURL + "bim/files.json",
                         strIDJsonT, "BIMF002"));
-                    str1 = (job["message"]).ToString();
-                    ja = JArray.Parse(str1);
-                    foreach (JObject job1 in ja)
+                    strList = (joAll["message"]).ToString();
+                    jaList = JArray.Parse(strList);
+                    foreach (JObject joFile in jaList)
                     {
-                        string str2 = (job1["bimId"]).ToString();
+                        string strBIMID = (joFile["bimId"]).ToString();
                         // The same folder-name check is applied to IDs returned by the files
                         // request, so a bimId that is not a plain name is never used as a path.
-                        if (!IsPlainName(str2))
+                        if (!IsPlainName(strBIMID))
                         {
                             continue;
                         }
-                        string str3 = SystemInfo.Instance.ImagePath + str2;
-                        if (!Directory.Exists(str3))
+                        string strFolder = SystemInfo.Instance.ImagePath + strBIMID;
+                        if (!Directory.Exists(strFolder))
                         {
-                            Directory.CreateDirectory(str3);
+                            Directory.CreateDirectory(strFolder);
                         }
-                        string str4 = (job1["facilitatorLogo"]).ToString();
-                        if (str4.Length > 0)
+                        string strImage = (joFile["facilitatorLogo"]).ToString();
+                        if (strImage.Length > 0)
                         {
                             try
                             {
@@ -542,28 +542,28 @@ namespace Bramenia
                                 // GDI+ under the fixed names that PathFacilitatorLogo and
                                 // PathListImage point to. A failure on one image is ignored so
                                 // that the other images are still saved.
-                                byte[] btmp = Convert.FromBase64String(str4);
+                                byte[] btmp = Convert.FromBase64String(strImage);
                                 MemoryStream ms = new MemoryStream();
                                 ms.Write(btmp, 0, btmp.Length);
                                 using (ms)
                                 using (Image im = Bitmap.FromStream(ms))
-                                    im.Save(str3 + "\\" + "facilitatorLogo.jpeg");
+                                    im.Save(strFolder + "\\" + "facilitatorLogo.jpeg");
                             }
                             catch (Exception)
                             {
                             }
                         }
-                        str4 = (job1["listImage"]).ToString();
-                        if (str4.Length > 0)
+                        strImage = (joFile["listImage"]).ToString();
+                        if (strImage.Length > 0)
                         {
                             try
                             {
-                                byte[] btmp = Convert.FromBase64String(str4);
+                                byte[] btmp = Convert.FromBase64String(strImage);
                                 MemoryStream ms = new MemoryStream();
                                 ms.Write(btmp, 0, btmp.Length);
                                 using (ms)
                                 using (Image im = Bitmap.FromStream(ms))
-                                    im.Save(str3 + "\\" + "listImage.jpeg");
+                                    im.Save(strFolder + "\\" + "listImage.jpeg");
                             }
                             catch (Exception)
                             {

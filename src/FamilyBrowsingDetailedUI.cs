@@ -216,7 +216,7 @@ namespace Bramenia
             lvComponentBrief.Columns.Add("7");
             lvComponentBrief.Columns.Add("8", 100, HorizontalAlignment.Center);
             lvComponentBrief.Columns.Add("9");
-            lvComponentBrief.MouseDown += LvComponentBrief_MouseMouseDown;
+            lvComponentBrief.MouseDown += LvComponentBrief_MouseDown;
             ImageList imageList = new ImageList();
             // A 1x20 image list is set only to force a 20-pixel row height.
             imageList.ImageSize = new Size(1, 20);
@@ -255,7 +255,7 @@ namespace Bramenia
         /// selected and copied. The grid holds at most two rows of four title/note pairs, so the
         /// row index is taken from which half of the list the click falls in.
         /// </summary>
-        private void LvComponentBrief_MouseMouseDown(object sender, MouseEventArgs e)
+        private void LvComponentBrief_MouseDown(object sender, MouseEventArgs e)
         {
             // The click position is already relative to the list, so e.X and e.Y are used as they
             // are.
@@ -497,29 +497,29 @@ namespace Bramenia
         /// </summary>
         private void button_MouseUp(object sender, EventArgs e)
         {
-            MyButton fsldButton = (MyButton)sender;
-            if (fsldButton.MyMode == MyButton.Mode.Disable)
+            MyButton btn = (MyButton)sender;
+            if (btn.MyMode == MyButton.Mode.Disable)
             {
                 return;
             }
-            fsldButton.MyMode = MyButton.Mode.HighLight;
+            btn.MyMode = MyButton.Mode.HighLight;
 
             // A release outside the button cancels the action.
-            Point ptCursor = fsldButton.PointToClient(Cursor.Position);
-            if (ptCursor.X < 0 || ptCursor.Y < 0 || ptCursor.X > fsldButton.Size.Width || ptCursor.Y > fsldButton.Size.Height)
+            Point ptCursor = btn.PointToClient(Cursor.Position);
+            if (ptCursor.X < 0 || ptCursor.Y < 0 || ptCursor.X > btn.Size.Width || ptCursor.Y > btn.Size.Height)
             {
                 return;
             }
-            switch (fsldButton.Name)
+            switch (btn.Name)
             {
                 case "同类族定制":
-                    fsldButton.MyMode = MyButton.Mode.Normal;
+                    btn.MyMode = MyButton.Mode.Normal;
                     SubmitRequirementForm f = new SubmitRequirementForm(MainForm.Instance, SubmitRequirementForm.ShowMode.QueryFamilyDetailCustomizeSameFamily, SubmitRequirementForm.SubmitStyle.CustomizedSameFamily);
                     f.ShowInTaskbar = false;
                     f.ShowDialog();
                     break;
                 case "下载":
-                    fsldButton.MyMode = MyButton.Mode.Normal;
+                    btn.MyMode = MyButton.Mode.Normal;
                     // Downloading requires a non-empty login token. Otherwise the user is asked to
                     // sign in first.
                     if (UserCtrl.Instance.Token.Length > 0)
@@ -545,12 +545,12 @@ namespace Bramenia
         /// </summary>
         private void button_MouseDown(object sender, EventArgs e)
         {
-            MyButton leftButton = (MyButton)sender;
-            if (leftButton.MyMode == MyButton.Mode.Disable)
+            MyButton btn = (MyButton)sender;
+            if (btn.MyMode == MyButton.Mode.Disable)
             {
                 return;
             }
-            leftButton.MyMode = MyButton.Mode.Selected;
+            btn.MyMode = MyButton.Mode.Selected;
         }
 
         /// <summary>

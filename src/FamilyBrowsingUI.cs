@@ -273,7 +273,7 @@ namespace Bramenia
             fbruiRough.DoubleClick = doubleClick;
             // The two views share a position and size, and exactly one is visible; RefreshUI
             // applies the same rule again.
-            fbruiRough.Visible = mdMode == Mode.Rough ? true : false;
+            fbruiRough.Visible = mdMode == Mode.Rough;
             // 族库详细器
             fbduiDetailed = new FamilyBrowsingDetailedUI(pl.Controls, ptD, szD);
             fbduiDetailed.DoubleClick = doubleClick;
@@ -504,24 +504,24 @@ namespace Bramenia
             TreeNode tnR = null,//根节点
                 tnS = null,//中间子节点
                 tnL = null;//叶节点
-            foreach (var v in CategoryCtrl.Instance.RootCategory)
+            foreach (Category cateRoot in CategoryCtrl.Instance.RootCategory)
             {
-                tnR = new TreeNode(v.Name);
-                tnR.Tag = v;// 指向根节点
+                tnR = new TreeNode(cateRoot.Name);
+                tnR.Tag = cateRoot;// 指向根节点
                 tvFamilyClassify.Nodes.Add(tnR);
-                foreach (var _v in v.SubCategory)
+                foreach (Category cateSub in cateRoot.SubCategory)
                 {
-                    tnS = new TreeNode(_v.Name);
-                    tnS.Tag = _v; // 指向中间子节点
+                    tnS = new TreeNode(cateSub.Name);
+                    tnS.Tag = cateSub; // 指向中间子节点
                     tnR.Nodes.Add(tnS);
-                    foreach (var __v in _v.SubCategory)
+                    foreach (Category cateLeaf in cateSub.SubCategory)
                     {
-                        tnL = new TreeNode(__v.Name);
-                        tnL.Tag = __v;  // 指向叶节点
+                        tnL = new TreeNode(cateLeaf.Name);
+                        tnL.Tag = cateLeaf;  // 指向叶节点
                         tnS.Nodes.Add(tnL);
                     }
                     // 按记录的展开状态恢复中间子节点
-                    if (SystemInfo.Instance.ExpandCategory.Contains("[" + _v.Name + "]"))
+                    if (SystemInfo.Instance.ExpandCategory.Contains("[" + cateSub.Name + "]"))
                         tnS.Expand();
                     else
                         tnS.Collapse();
@@ -568,7 +568,7 @@ namespace Bramenia
             fbruiRough.Size = szR;
             // 刷新族库粗览器
             fbruiRough.RefreshAll();
-            fbruiRough.Visible = mdMode == Mode.Rough ? true : false;
+            fbruiRough.Visible = mdMode == Mode.Rough;
             // 刷新族库详细器
             fbduiDetailed.Location = ptR;
             fbduiDetailed.Size = szR;

@@ -136,7 +136,7 @@ namespace Bramenia
                     this.FamilyList[i].PublishTime = (joItemList != null ? joItemList["publishTime"].ToString() : "");
                     this.FamilyList[i].PathFacilitatorLogo = joItemList != null ? SystemInfo.Instance.ImagePath + this.FamilyList[i].BIMID + "\\facilitatorLogo.jpeg" : SystemInfo.Instance.ImageResourcePath + "logo3D.jpg";
                     this.FamilyList[i].PathListImage = joItemList != null ? SystemInfo.Instance.ImagePath + this.FamilyList[i].BIMID + "\\listImage.jpeg" : "";
-                    this.FamilyList[i].IsActive = (joItemList != null ? true : false);
+                    this.FamilyList[i].IsActive = joItemList != null;
 
                     // Only the newest refresh fills the shared units; an older answer that arrives
                     // later leaves them alone.
@@ -226,13 +226,13 @@ namespace Bramenia
                         {
                             try
                             {
-                                Byte[] c = Convert.FromBase64String(strImage);
-                                MemoryStream se = new MemoryStream();
-                                se.Write(c, 0, c.Length);
-                                System.Drawing.Image imgLogo = System.Drawing.Image.FromStream(se);
+                                Byte[] bImage = Convert.FromBase64String(strImage);
+                                MemoryStream ms = new MemoryStream();
+                                ms.Write(bImage, 0, bImage.Length);
+                                System.Drawing.Image imgLogo = System.Drawing.Image.FromStream(ms);
                                 imgLogo.Save(strPath + "\\facilitatorLogo.jpeg");
                                 imgLogo.Dispose();
-                                se.Dispose();
+                                ms.Dispose();
                             }
                             catch (System.Exception) { }
                         }
@@ -242,13 +242,13 @@ namespace Bramenia
                         {
                             try
                             {
-                                Byte[] c = Convert.FromBase64String(strImage);
-                                MemoryStream se = new MemoryStream();
-                                se.Write(c, 0, c.Length);
-                                System.Drawing.Image imgLogo = System.Drawing.Image.FromStream(se);
-                                imgLogo.Save(strPath + "\\listImage.jpeg");
-                                imgLogo.Dispose();
-                                se.Dispose();
+                                Byte[] bImage = Convert.FromBase64String(strImage);
+                                MemoryStream ms = new MemoryStream();
+                                ms.Write(bImage, 0, bImage.Length);
+                                System.Drawing.Image imgList = System.Drawing.Image.FromStream(ms);
+                                imgList.Save(strPath + "\\listImage.jpeg");
+                                imgList.Dispose();
+                                ms.Dispose();
                             }
                             catch (System.Exception) { }
                         }

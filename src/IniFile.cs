@@ -39,8 +39,8 @@ namespace Bramenia
         {
             if (File.Exists(iniFilePath))
             {
-                int OpStation = WritePrivateProfileString(Section, Key, Value, iniFilePath);
-                if (OpStation == 0)
+                int nResult = WritePrivateProfileString(Section, Key, Value, iniFilePath);
+                if (nResult == 0)
                 {
                     return false;
                 }

@@ -50,7 +50,7 @@ namespace Bramenia
             this.MouseDown += new MouseEventHandler(this.form_MouseDown);
             this.MouseMove += new MouseEventHandler(this.form_MouseMove);
 
-            this.Load += new System.EventHandler(SetForm_Load);
+            this.Load += new System.EventHandler(SettingForm_Load);
 
             this.lbTitle = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();

@@ -25,7 +25,7 @@ namespace Bramenia
         /// (100,50) sized 1000x700 and this dialog at 500x205, the result is (350,297). The
         /// background colour is copied so both windows match.
         /// </summary>
-        private void SetForm_Load(object sender, EventArgs e)
+        private void SettingForm_Load(object sender, EventArgs e)
         {
             //设置弹框位置，并设置背景色
             Location = new Point(MainForm.Instance.Location.X + (MainForm.Instance.Size.Width - Size.Width) / 2,
@@ -79,27 +79,27 @@ namespace Bramenia
                 {
                     case "Image":
                         b.MyMode = MyButton.Mode.Normal;
-                        FolderBrowserDialog fbd = new FolderBrowserDialog();
+                        FolderBrowserDialog fbdImage = new FolderBrowserDialog();
                         
                         // Cancelling keeps the previous path. A chosen path is written to
                         // SystemInfo at once, with no separate save step.
-                        if (fbd.ShowDialog() == DialogResult.OK)
+                        if (fbdImage.ShowDialog() == DialogResult.OK)
                         {
-                            SystemInfo.Instance.ImagePath = fbd.SelectedPath;
+                            SystemInfo.Instance.ImagePath = fbdImage.SelectedPath;
                             tbImagePath.Text = SystemInfo.Instance.ImagePath;
                         }
-                        fbd.Dispose();
+                        fbdImage.Dispose();
                         break;
                     case "Download":
                         b.MyMode = MyButton.Mode.Normal;
-                        FolderBrowserDialog fbd_1 = new FolderBrowserDialog();
+                        FolderBrowserDialog fbdDownload = new FolderBrowserDialog();
 
-                        if (fbd_1.ShowDialog() == DialogResult.OK)
+                        if (fbdDownload.ShowDialog() == DialogResult.OK)
                         {
-                            SystemInfo.Instance.DownloadPath = fbd_1.SelectedPath;
+                            SystemInfo.Instance.DownloadPath = fbdDownload.SelectedPath;
                             tbDownloadPath.Text = SystemInfo.Instance.DownloadPath;
                         }
-                        fbd_1.Dispose();
+                        fbdDownload.Dispose();
                         break;
                     case "X":
                         b.MyMode = MyButton.Mode.Normal;

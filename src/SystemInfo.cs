@@ -206,11 +206,11 @@ namespace Bramenia
                 strChannel = "Unknow Channel";
             }
 
-            String strImageResultPath = Path.Replace("2014/Bramenia.dll", "");
-            strImageResultPath = strImageResultPath.Replace("2015/Bramenia.dll", "");
-            strImageResultPath = strImageResultPath.Replace("2016/Bramenia.dll", "");
-            strImageResultPath = strImageResultPath.Replace("\\", "/");
-            strImageResourcePath = strImageResultPath + "Image/";
+            String strRootPath = Path.Replace("2014/Bramenia.dll", "");
+            strRootPath = strRootPath.Replace("2015/Bramenia.dll", "");
+            strRootPath = strRootPath.Replace("2016/Bramenia.dll", "");
+            strRootPath = strRootPath.Replace("\\", "/");
+            strImageResourcePath = strRootPath + "Image/";
             //获取展开分类
             strExpandCategory = IniFile.ReadIniData("Settings", "ExpandCategory", "", strIniPath);
 
