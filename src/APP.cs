@@ -99,7 +99,7 @@ namespace Bramenia
                             {
                                 String famName = "";
                                 //生成空文档，导入接口中的文件
-                                String tmpPath = SystemInfo.Instance.WorkPath + "tmp" + ".rte";
+                                String tmpPath = SystemInfo.Instance.WorkPath + "tmp.rte";
                                 // Builds a throwaway project from the template so the uploaded
                                 // family can be read without touching the user's document.
                                 Document doc = RevitCtrl.Instance.CommandData.Application.Application.NewProjectDocument(tmpPath);

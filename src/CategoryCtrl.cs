@@ -36,7 +36,7 @@ namespace Bramenia
             {
                 if (curSelCate == null)
                 {
-                    curSelCate = (Category)roots[0];
+                    curSelCate = roots[0];
                 }
                 return curSelCate;
             }

@@ -280,7 +280,7 @@ namespace Bramenia
             pbEye.Size = new Size(nEyeWidth, nFamilyNameHeight);
             pbEye.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
             pbEye.BackColor = Color.FromArgb(245, 245, 245);
-            pbEye.Image = Common.GetImageFromFile(SystemInfo.Instance.ImageResourcePath + "li_y" + ".png");
+            pbEye.Image = Common.GetImageFromFile(SystemInfo.Instance.ImageResourcePath + "li_y.png");
             pbEye.BorderStyle = BorderStyle.None;
             pbEye.MouseEnter += all_MouseEnter;
 
@@ -360,7 +360,6 @@ namespace Bramenia
             {
                 //Line1
                 Pen penGray = new Pen(Color.FromArgb(228, 228, 228), 1);
-                Pen penLineGray = new Pen(Color.FromArgb(228, 228, 228), nEdgeSpacing);
                 Rectangle rect = new Rectangle(0, 0, pl.Size.Width - 1, pl.Size.Height - 1);
                 // Hovered units use the panel's own border; others get a 1-pixel drawn gray frame.
                 if (bIsShowBorder)
@@ -378,7 +377,6 @@ namespace Bramenia
                 e.Graphics.DrawLine(penGray, new Point(lbFamilyName.Location.X + 3, lbFamilyName.Location.Y - 1)
                                            , new Point(lbFamilyName.Location.X + pbPic.Size.Width - 3, lbFamilyName.Location.Y - 1));
                 penGray.Dispose();
-                penLineGray.Dispose();
             }
         }
         #endregion
@@ -407,7 +405,7 @@ namespace Bramenia
 
             int nCalcH = nHeight - nEdgeSpacing * 2;
             nPicHeight = (int)(fProportion * nCalcH);
-            nFamilyNameHeight = nCalcH - nPicHeight - 1 - 0;
+            nFamilyNameHeight = nCalcH - nPicHeight - 1;
 
             nFamilyNameWidth = (int)(nPicWidth * fNameEyeProportion);
             nEyeValueWidth = nPicWidth - nFamilyNameWidth - nEyeWidth;

@@ -331,36 +331,36 @@ namespace Bramenia
         {
             try
             {
-                Pen penBlack = new Pen(Color.FromArgb(228, 228, 228), 5);
+                Pen penGray = new Pen(Color.FromArgb(228, 228, 228), 5);
 
                 Point[] arrPoint1 = new Point[]{
                     new Point(10, 50),
                     new Point(10, 10),
                     new Point(50, 10)
                     };
-                e.Graphics.DrawLines(penBlack, arrPoint1);
+                e.Graphics.DrawLines(penGray, arrPoint1);
 
                 Point[] arrPoint2 = new Point[]{
                     new Point(10, pbPicShow.Height - 50),
                     new Point(10, pbPicShow.Height - 10),
                     new Point(50, pbPicShow.Height - 10)
                     };
-                e.Graphics.DrawLines(penBlack, arrPoint2);
+                e.Graphics.DrawLines(penGray, arrPoint2);
 
                 Point[] arrPoint3 = new Point[]{
                     new Point(pbPicShow.Width - 10, 50),
                     new Point(pbPicShow.Width - 10, 10),
                     new Point(pbPicShow.Width - 50, 10)
                     };
-                e.Graphics.DrawLines(penBlack, arrPoint3);
+                e.Graphics.DrawLines(penGray, arrPoint3);
 
                 Point[] arrPoint4 = new Point[]{
                     new Point(pbPicShow.Width - 10, pbPicShow.Height - 50),
                     new Point(pbPicShow.Width - 10, pbPicShow.Height - 10),
                     new Point(pbPicShow.Width - 50, pbPicShow.Height - 10)
                     };
-                e.Graphics.DrawLines(penBlack, arrPoint4);
-                penBlack.Dispose();
+                e.Graphics.DrawLines(penGray, arrPoint4);
+                penGray.Dispose();
             }
             catch (Exception)
             {
@@ -420,13 +420,13 @@ namespace Bramenia
             ptME = new Point(ptNN.X + 59, 322);
             szME = new Size(140, 35);
 
-            ptSE = new Point(ptME.X + 30 + 140, ptME.Y);
+            ptSE = new Point(ptME.X + 30 + szME.Width, ptME.Y);
             szSE = new Size(140, 35);
 
             // The upload button and the picture area use fixed positions, so only the right-hand
             // columns move when the panel width changes.
             ptUF = new Point(175, 530);
-            szUF = new Size(140, 35); ;
+            szUF = new Size(140, 35);
 
             ptPS = new Point(nES, nES);
             szPS = new Size(450, 470);
@@ -438,7 +438,7 @@ namespace Bramenia
             szN = new Size(428, 155);
 
             // The tip sits directly under the 35-pixel-high upload button, at y = 530 + 35 = 565.
-            ptT = new Point(ptPS.X, ptUF.Y + 35);
+            ptT = new Point(ptPS.X, ptUF.Y + szUF.Height);
             szT = new Size(450, 58);
         }
 
@@ -544,12 +544,12 @@ namespace Bramenia
             Rectangle rect2 = new Rectangle
                       (ptPS.X, ptUF.Y - 30, 450, 123);
             SolidBrush solidBrushWhite = new SolidBrush(Color.White);
-            Pen penBlack = new Pen(Color.FromArgb(228, 228, 228), 1);
+            Pen penGray = new Pen(Color.FromArgb(228, 228, 228), 1);
 
             e.Graphics.FillRectangle(solidBrushWhite, rect1);
             e.Graphics.FillRectangle(solidBrushWhite, rect2);
             // The thin grey rule sits one pixel below the name label, inset 10 pixels at each end.
-            e.Graphics.DrawLine(penBlack, new Point(ptNN.X + 10, ptNN.Y + szNN.Height + 1),
+            e.Graphics.DrawLine(penGray, new Point(ptNN.X + 10, ptNN.Y + szNN.Height + 1),
                 new Point(ptNN.X + szNN.Width - 10, ptNN.Y + szNN.Height + 1));
 
             try
@@ -563,7 +563,7 @@ namespace Bramenia
 
             }
             solidBrushWhite.Dispose();
-            penBlack.Dispose();
+            penGray.Dispose();
         }
         #endregion
 
@@ -616,8 +616,7 @@ namespace Bramenia
                 return;
             }
 
-            string s = bt.MyText;
-            switch (s)
+            switch (bt.MyText)
             {
                 case "族上传":
                     if (bt.MyMode == MyButton.Mode.Disable)

@@ -25,7 +25,7 @@ namespace Bramenia
             sw.Write(postDataStr);
             sw.Close();
             
-            var result = ((HttpWebResponse)request.GetResponse()).GetResponseStream();
+            var result = request.GetResponse().GetResponseStream();
             StreamReader sr = new StreamReader(result, Encoding.UTF8);
             string sReponseString = sr.ReadToEnd();
             sr.Close();
@@ -41,7 +41,7 @@ namespace Bramenia
             request.Headers.Add("reqPwd", EncryptUtils.MD5Encrypt("REQ_PASSWORD_PLACEHOLDER" + strTime, Encoding.Default));
             request.Headers.Add("reqTime", strTime);
             request.Headers.Add("serviceCode", serviceCode);
-            var result = ((HttpWebResponse)request.GetResponse()).GetResponseStream();
+            var result = request.GetResponse().GetResponseStream();
             StreamReader sr = new StreamReader(result, Encoding.GetEncoding("utf-8"));
             string sReponseString = sr.ReadToEnd();
             sr.Close();

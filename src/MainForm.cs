@@ -4,7 +4,6 @@ using System;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using Bramenia;
 
 namespace Bramenia
 {
@@ -705,13 +704,13 @@ namespace Bramenia
                                 // the format string.
                                 SystemInfo.Instance.EndTime = DateTime.Now.ToString("yyyyMMddHHmmss");
 
-                                string stuff = "{\"channel\":\"" + SystemInfo.Instance.Channel
+                                string sPostData = "{\"channel\":\"" + SystemInfo.Instance.Channel
                                             + "\",\"ip\":\"" + SystemInfo.Instance.IP
                                             + "\",\"operation\":\"Use\",\"startTime\":\"" + SystemInfo.Instance.StartTime
                                             + "\",\"endTime\":\"" + SystemInfo.Instance.EndTime + "\"}";
                                 // The response is not read, and any exception is swallowed, so a
                                 // failed report never interrupts the close.
-                                string rsp = Http.Post(SystemInfo.Instance.RestServerURL + "report/plugin.json", stuff, "BIM002", Encoding.Default);
+                                Http.Post(SystemInfo.Instance.RestServerURL + "report/plugin.json", sPostData, "BIM002", Encoding.Default);
                             }
                             catch (Exception)
                             {

@@ -64,8 +64,7 @@ namespace Bramenia
                 strMyText = value;
                 // Runs of two or more spaces collapse to one, so "A   B" becomes "A B". Single
                 // spaces and tabs are kept.
-                RegexOptions options = RegexOptions.None;
-                Regex regex = new Regex("[ ]{2,}", options);
+                Regex regex = new Regex("[ ]{2,}");
                 if (strMyText != null)
                     strMyText = regex.Replace(strMyText, " ");
                 this.Invalidate();

@@ -247,7 +247,7 @@ namespace Bramenia
                 if (nCurShowPage - 1 < 3)
                 {
                     nCurShowPageMin = 1;
-                    nCurShowPageMax = 8;
+                    nCurShowPageMax = nMaxShowPage;
                 }
                 else if (nBack < 4)
                 {
@@ -282,18 +282,17 @@ namespace Bramenia
             int nLocationX = nEdgeSpacingHZ;
             int nLocationY = nEdgeSpacingVT;
             int nSizeWH = nHeight - 2 * nEdgeSpacingVT;
-            int nSize = nSizeWH;
             Size size = new Size(nSizeWH, nSizeWH);
             // With no pages, all navigation controls are hidden, and Pl_Paint also skips the
             // text-box frame.
-            bool bVisible = nCurMaxShowPage == 0 ? false : true;
+            bool bVisible = nCurMaxShowPage != 0;
             //相关按钮大小、位置
             btFirst.Size = size;
             btFirst.Location = new Point(nLocationX, nLocationY);
             btFirst.Visible = bVisible;
             btFirst.Invalidate();
 
-            nLocationX = nLocationX + nSize + nEdgeSpacingHZ;
+            nLocationX = nLocationX + nSizeWH + nEdgeSpacingHZ;
             btPre.Size = size;
             btPre.Location = new Point(nLocationX, nLocationY);
             btPre.Visible = bVisible;
@@ -310,7 +309,7 @@ namespace Bramenia
                     continue;
                 }
 
-                nLocationX = nLocationX + nSize + nEdgeSpacingHZ;
+                nLocationX = nLocationX + nSizeWH + nEdgeSpacingHZ;
                 listPage[nCount].MyText = nCurShowPageCopy.ToString();
                 listPage[nCount].Size = size;
                 listPage[nCount].Location = new Point(nLocationX, nLocationY);
@@ -333,19 +332,19 @@ namespace Bramenia
                 nCurShowPageCopy++;
             }
 
-            nLocationX = nLocationX + nSize + nEdgeSpacingHZ;
+            nLocationX = nLocationX + nSizeWH + nEdgeSpacingHZ;
             btNext.Size = size;
             btNext.Location = new Point(nLocationX, nLocationY);
             btNext.Visible = bVisible;
             btNext.Invalidate();
 
-            nLocationX = nLocationX + nSize + nEdgeSpacingHZ;
+            nLocationX = nLocationX + nSizeWH + nEdgeSpacingHZ;
             btLast.Size = size;
             btLast.Location = new Point(nLocationX, nLocationY);
             btLast.Visible = bVisible;
             btLast.Invalidate();
 
-            nLocationX = nLocationX + nSize + nEdgeSpacingHZ;
+            nLocationX = nLocationX + nSizeWH + nEdgeSpacingHZ;
             int nTSkipWidth = 55;
             lbSkip.Size = new Size(nTSkipWidth, nSizeWH);
             lbSkip.Location = new Point(nLocationX, nLocationY);
@@ -375,8 +374,8 @@ namespace Bramenia
             int nCountWH = nCurMaxShowPage + 4 + 1; //容器内控件数量
             // The panel width covers the shown page buttons plus four arrow buttons and GO, all
             // square, plus the spacing gaps and two 55-pixel slots for the label and the text box.
-            // With 8 pages, nSize 30 and spacing 5 it is 13*30 + 17*5 + 110 = 585.
-            int nWidth = nCountWH * nSize + (nCountWH + 3 + 1) * nEdgeSpacingHZ + nTSkipWidth + nTSkipWidth;
+            // With 8 pages, nSizeWH 30 and spacing 5 it is 13*30 + 17*5 + 110 = 585.
+            int nWidth = nCountWH * nSizeWH + (nCountWH + 3 + 1) * nEdgeSpacingHZ + nTSkipWidth + nTSkipWidth;
             // The panel is centred horizontally on TopCenterPosition by shifting it left by half
             // its width.
             pl.Location = new Point(ptCenterTopPos.X - nWidth / 2, ptCenterTopPos.Y);
@@ -523,8 +522,8 @@ namespace Bramenia
 
         void tbSkip_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
-            // Only digits and backspace (char 8) may be typed into the jump box.
-            if (!System.Char.IsNumber(e.KeyChar) && e.KeyChar != (char)8)
+            // Only digits and backspace may be typed into the jump box.
+            if (!System.Char.IsNumber(e.KeyChar) && e.KeyChar != '\b')
             {
                 e.Handled = true;
             }

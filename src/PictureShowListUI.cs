@@ -249,10 +249,10 @@ namespace Bramenia
                 listPic.Add(new MyPictureBox());
                 listPic[listPic.Count - 1].Location = new Point(ptFirstPic.X, nTop);
                 
-                int temp = ptBtnNext.Y - nEdgeSpacePicWithBtn - nTop;
+                int nHeightLeft = ptBtnNext.Y - nEdgeSpacePicWithBtn - nTop;
 
-                if(temp < szFirstPic.Height)
-                    listPic[listPic.Count - 1].Size = new Size(szFirstPic.Width, temp);
+                if(nHeightLeft < szFirstPic.Height)
+                    listPic[listPic.Count - 1].Size = new Size(szFirstPic.Width, nHeightLeft);
                 else listPic[listPic.Count - 1].Size = szFirstPic;
 
                 listPic[listPic.Count - 1].SizeMode = PictureBoxSizeMode.Zoom;
@@ -308,9 +308,6 @@ namespace Bramenia
             e.DrawBackground();
             e.DrawText();
             e.DrawFocusRectangle(e.Bounds);
-            Graphics g = lvAttr.CreateGraphics();
-            Pen pen = new Pen(Color.FromArgb(235, 235, 235), 2.0f);
-            g.Dispose();
         }
 
         /// <summary>
@@ -377,9 +374,6 @@ namespace Bramenia
                 return;
             }
 
-            // The names are swapped (x comes from Height), but neither value is used below.
-            int x = (int)(pbCur.Size.Height * 0.3);
-            int y = (int)(pbCur.Size.Width * 0.3);
             try
             {
                 if (listTagName[nCurShowMin + pbCur.MyIndex - 1] == "")
@@ -534,7 +528,7 @@ namespace Bramenia
             int index = nCurShowMin - 1;
             int nTop = this.ptFirstPic.Y;
             // Hides every thumbnail when the list is empty.
-            bool bShow = listPathThumbImage.Count == 0 ? false : true;
+            bool bShow = listPathThumbImage.Count != 0;
             for (int i = 0; i < nPicCnt; i++)
             {
                 listPic[i].Visible = bShow;
@@ -545,9 +539,9 @@ namespace Bramenia
 
                 listPic[i].Location = new Point(ptFirstPic.X, nTop);
 
-                int temp = ptBtnNext.Y - nEdgeSpacePicWithBtn - nTop;
-                if (temp < szFirstPic.Height)
-                    listPic[i].Size = new Size(szFirstPic.Width, temp);
+                int nHeightLeft = ptBtnNext.Y - nEdgeSpacePicWithBtn - nTop;
+                if (nHeightLeft < szFirstPic.Height)
+                    listPic[i].Size = new Size(szFirstPic.Width, nHeightLeft);
                 else listPic[i].Size = szFirstPic;
 
                 if (nCurShowIndex == i)
@@ -652,16 +646,16 @@ namespace Bramenia
                         if (kv.Title.Length > strTitle.Length)
                         {
                             strTitle = kv.Title;
-                            SizeF _1 = TextRenderer.MeasureText(strTitle,
+                            SizeF sizeTitle = TextRenderer.MeasureText(strTitle,
                                 new Font("微软雅黑", 10.0f, FontStyle.Regular));
-                            lvAttr.Columns[1].Width = (int)_1.Width + 50;
+                            lvAttr.Columns[1].Width = (int)sizeTitle.Width + 50;
                         }
                         if (kv.Note.Length > strNote.Length)
                         {
                             strNote = kv.Note;
-                            SizeF _2 = TextRenderer.MeasureText(strNote,
+                            SizeF sizeNote = TextRenderer.MeasureText(strNote,
                                 new Font("微软雅黑", 10.0f, FontStyle.Regular));
-                            lvAttr.Columns[2].Width = (int)_2.Width + 50;
+                            lvAttr.Columns[2].Width = (int)sizeNote.Width + 50;
                         }
 
                         n++;

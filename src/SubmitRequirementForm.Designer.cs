@@ -299,7 +299,7 @@ namespace Bramenia
         /// </summary>
         private void TbContact_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (!((char.IsNumber(e.KeyChar)) || (e.KeyChar == '-') || (e.KeyChar == (char)8)))
+            if (!((char.IsNumber(e.KeyChar)) || (e.KeyChar == '-') || (e.KeyChar == '\b')))
             {//禁止内容的书写必须为数字
                 e.Handled = true;
             }

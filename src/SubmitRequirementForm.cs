@@ -122,11 +122,10 @@ namespace Bramenia
                         try
                         {
                             //电话号码正则表达式
-                            RegexOptions options = RegexOptions.None;
                             // Optional prefix: a bracketed 3–4 digit code, a 3–4 digit code with a
                             // dash, or one whitespace, followed by 7–14 digits. Match finds the
                             // first fit anywhere in the text.
-                            Regex regex = new Regex(@"(\(\d{3,4}\)|\d{3,4}-|\s)?\d{7,14}", options);
+                            Regex regex = new Regex(@"(\(\d{3,4}\)|\d{3,4}-|\s)?\d{7,14}");
 
                             // No match gives an empty string. Only the matched part is sent on.
                             // "0755-12345678" passes whole, while "123456" has too few digits and

@@ -131,16 +131,14 @@ namespace Bramenia
             {
                 if (this.mode == WaitingUI.Mode.Normal)
                 {
-                    var nTemp = nPos;
-
                     // In Normal mode the bar bounces between its off-left start and the right
                     // edge, 5 px per tick.
-                    if (nTemp > this.Width)
+                    if (nPos > this.Width)
                     {
                         nIncrease = -5;
                     }
 
-                    if (nTemp < -(int)(this.ClientRectangle.Width * fHZShare))
+                    if (nPos < -(int)(this.ClientRectangle.Width * fHZShare))
                     {
                         nIncrease = 5;
                     }
