@@ -225,9 +225,9 @@ namespace Bramenia
                 //当Control位于不同的线程中，为了线程安全而不是直接调用Control而是调用Control.Invoke
                 if (pl.InvokeRequired)
                 {
-                    DelegateRefresh dftt = new DelegateRefresh();
-                    dftt.mainThread = new DelegateRefresh.refreshDelegate(RefreshAll);
-                    MainForm.Instance.Invoke(dftt.mainThread);
+                    DelegateRefresh dr = new DelegateRefresh();
+                    dr.mainThread = new DelegateRefresh.refreshDelegate(RefreshAll);
+                    MainForm.Instance.Invoke(dr.mainThread);
                     return;
                 }
                 else

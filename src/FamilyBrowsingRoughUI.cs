@@ -281,11 +281,9 @@ namespace Bramenia
             try
             {
                 //首先绘制最新推荐的背景，
-                int x1 = ptRS.X;
                 // The strip starts right under the recommend grid and is 10 pixels high, so the
                 // white background carries on below it.
-                int y1 = ptRS.Y + szRS.Height;
-                Rectangle rect = new Rectangle(x1, y1, szRS.Width, 10);
+                Rectangle rect = new Rectangle(ptRS.X, ptRS.Y + szRS.Height, szRS.Width, 10);
                 SolidBrush brush = new SolidBrush(Color.FromArgb(255, 255, 255));
                 e.Graphics.FillRectangle(brush, rect);            
                 brush.Dispose();

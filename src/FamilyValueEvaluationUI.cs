@@ -673,14 +673,14 @@ namespace Bramenia
                     {
                         // An empty string signals failure. Any other text is shown as the score
                         // between the label's Prefix and Last.
-                        string str = FamilyEvaluationCtrl.Instance.MachineEvaluation();
+                        string strScore = FamilyEvaluationCtrl.Instance.MachineEvaluation();
 
                         // 成功
-                        if (str.Length > 0)
+                        if (strScore.Length > 0)
                         {
                             // lbFamilyValue and pbFamilyValue share one rectangle, so exactly one
                             // of them is made visible: the score or the placeholder.
-                            lbFamilyValue.MyText = str;
+                            lbFamilyValue.MyText = strScore;
                             lbFamilyValue.Visible = true;
                             lbFamilyValue.RefreshAll();
                             pbFamilyValue.Visible = false;

@@ -366,18 +366,18 @@ namespace Bramenia
             string fatherName = "";
             int nIndex = 0;
 
-            WaitingUI wAssistant = sender as WaitingUI;
-            if (wAssistant != null)
+            WaitingUI wui = sender as WaitingUI;
+            if (wui != null)
             {
-                fatherName = wAssistant.Father.Name;
-                nIndex = wAssistant.Index;
+                fatherName = wui.Father.Name;
+                nIndex = wui.Index;
             }
 
-            MyLabel lbAssistant = sender as MyLabel;
-            if (lbAssistant != null)
+            MyLabel ml = sender as MyLabel;
+            if (ml != null)
             {
-                fatherName = lbAssistant.Father.Name;
-                nIndex = lbAssistant.Index;
+                fatherName = ml.Father.Name;
+                nIndex = ml.Index;
             }
 
             MyPictureBox pb = sender as MyPictureBox;

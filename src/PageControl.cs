@@ -218,9 +218,9 @@ namespace Bramenia
                 //获取所需要的数据
                 if (pl.InvokeRequired)
                 {
-                    DelegateRefresh objD = new DelegateRefresh();
-                    objD.mainThread = new DelegateRefresh.refreshDelegate(this.RefreshUI);
-                    MainForm.Instance.Invoke(objD.mainThread);
+                    DelegateRefresh dr = new DelegateRefresh();
+                    dr.mainThread = new DelegateRefresh.refreshDelegate(this.RefreshUI);
+                    MainForm.Instance.Invoke(dr.mainThread);
                 }
                 else
                 {

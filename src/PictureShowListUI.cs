@@ -335,22 +335,22 @@ namespace Bramenia
                 else img = Common.GetImageFromFile(SystemInfo.Instance.ImageResourcePath + "logo3D.jpg");
 
                 // 获取绘制大小
-                Rectangle rect1 = new Rectangle(0, 0, img.Width, img.Height);
+                Rectangle rectImage = new Rectangle(0, 0, img.Width, img.Height);
                 // The logo is drawn inside a 74 px circle at (28,10). The 64 px image rectangle is
                 // inset by 5 px on each side, and the 11 px ring covers the inset edge.
-                Rectangle rect2 = new Rectangle(28, 10, 74, 74);
-                Rectangle rect3 = new Rectangle(33, 15, 64, 64);
-                path.AddArc(rect2, 0, 360);
+                Rectangle rectCircle = new Rectangle(28, 10, 74, 74);
+                Rectangle rectLogo = new Rectangle(33, 15, 64, 64);
+                path.AddArc(rectCircle, 0, 360);
 
                 // 设置裁剪区
                 e.Graphics.SetClip(path);
 
                 // 绘制图形
-                e.Graphics.DrawImage(img, rect3, rect1, GraphicsUnit.Pixel);
+                e.Graphics.DrawImage(img, rectLogo, rectImage, GraphicsUnit.Pixel);
 
                 // 绘制边框
                 using (Pen pen = new Pen(Color.FromArgb(233, 233, 233), 11))
-                    e.Graphics.DrawArc(pen, rect2, 0, 360); // 边框
+                    e.Graphics.DrawArc(pen, rectCircle, 0, 360); // 边框
                 img.Dispose();
                 path.Dispose();
             }

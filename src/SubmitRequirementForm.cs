@@ -130,8 +130,8 @@ namespace Bramenia
                             // No match gives an empty string. Only the matched part is sent on.
                             // "0755-12345678" passes whole, while "123456" has too few digits and
                             // is refused.
-                            string input = regex.Match(tbContact.Text).ToString();
-                            if (input.Length > 0)
+                            string strPhone = regex.Match(tbContact.Text).ToString();
+                            if (strPhone.Length > 0)
                             {
                                 // The button is disabled while the request is sent. The form
                                 // closes only when the call returns true.
@@ -141,7 +141,7 @@ namespace Bramenia
                                 if (ssSubmitStyle == SubmitStyle.CustomizedSameFamily)
                                 {
 
-                                    if (FamilyDetailCtrl.Instance.Customized(tbName.Text, input, dtp.Text, tbDescribe.Text))//电话号码有效（{7，14}位纯数字或者带区号）
+                                    if (FamilyDetailCtrl.Instance.Customized(tbName.Text, strPhone, dtp.Text, tbDescribe.Text))//电话号码有效（{7，14}位纯数字或者带区号）
                                     {
                                         Close();
                                     }
@@ -151,7 +151,7 @@ namespace Bramenia
                                 if (ssSubmitStyle == SubmitStyle.ArtificialEvaluation)
                                 {
 
-                                    if (FamilyEvaluationCtrl.Instance.ArtificialEvaluation(tbName.Text, input, dtp.Text, tbDescribe.Text))//电话号码有效（{7，14}位纯数字或者带区号）
+                                    if (FamilyEvaluationCtrl.Instance.ArtificialEvaluation(tbName.Text, strPhone, dtp.Text, tbDescribe.Text))//电话号码有效（{7，14}位纯数字或者带区号）
                                     {
                                         Close();
                                     }

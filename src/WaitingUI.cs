@@ -221,15 +221,15 @@ namespace Bramenia
                 image.SelectActiveFrame(this.fd, this.nPos);
 
                 // 获取绘制大小
-                Rectangle rect1 = new Rectangle(21, 23, 153, 152);
+                Rectangle rectFrame = new Rectangle(21, 23, 153, 152);
 
                 int nMinLength = this.ClientRectangle.Width > this.ClientRectangle.Height ? 
                     this.ClientRectangle.Height : this.ClientRectangle.Width;
-                Rectangle rect2 = new Rectangle((this.ClientRectangle.Width - nMinLength) / 2,
+                Rectangle rectDraw = new Rectangle((this.ClientRectangle.Width - nMinLength) / 2,
                                             (this.ClientRectangle.Height - nMinLength) / 2, nMinLength, nMinLength);
 
                 // 绘制图形
-                pevent.Graphics.DrawImage(image, rect2, rect1, GraphicsUnit.Pixel);
+                pevent.Graphics.DrawImage(image, rectDraw, rectFrame, GraphicsUnit.Pixel);
             }
         }
         #endregion
